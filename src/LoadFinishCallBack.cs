@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// 资源加载完成回调
+/// </summary>
+public delegate void LoadFinishCallBack(UnityEngine.Object Asset);
