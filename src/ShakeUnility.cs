@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ShakeUnility
 {
-    public static void Shake(int Type)
+    public static void Shake(int Type = 0)
     {
         if (GameDataManager.IsShakeOn == false)
         {

@@ -194,7 +194,7 @@ public class UIRoot : MonoBehaviour
         }
     }
 
-    public void HideBlack(bool RightNow, TweenCallback FinishCallBack = null)
+    public void HideBlack(bool RightNow = false, TweenCallback FinishCallBack = null)
     {
         m_LoadingBg.raycastTarget = false; // 屏蔽解除
 

@@ -1,10 +1,7 @@
-using Spine;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
-using Logic;
 
 public class Window_Pause : WindowBase
 {

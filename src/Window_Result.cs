@@ -1,11 +1,8 @@
-using Spine;
-using Spine.Unity;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
-using Logic;
 
 public class Window_Result : WindowBase
 {

@@ -1,0 +1,33 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad network here; once initialized, every video is ready and plays to the end.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        private static bool m_Initialized;
+
+        public static void Initialize(string GameId, bool TestMode)
+        {
+            m_Initialized = true;
+        }
+
+        public static bool IsReady(string PlacementId)
+        {
+            return m_Initialized;
+        }
+
+        public static void Show(string PlacementId, ShowOptions Options)
+        {
+            Player.Print("Unity Ads video " + PlacementId + " played to the end");
+            Options?.resultCallback?.Invoke(ShowResult.Finished);
+        }
+    }
+}

@@ -1,0 +1,152 @@
+// Stand-in for the Google Mobile Ads (AdMob) Unity plugin's API: no ad network here; every ad loads at once as a blank one.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string AppId)
+        {
+        }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    public class AdSize
+    {
+        public int Width { get; }
+        public int Height { get; }
+
+        public AdSize(int Width, int Height)
+        {
+            this.Width = Width;
+            this.Height = Height;
+        }
+    }
+
+    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class CustomNativeEventArgs : EventArgs
+    {
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class BannerView
+    {
+        private static readonly List<BannerView> m_Shown = new List<BannerView>();
+        private readonly string m_AdUnitId;
+        private readonly AdSize m_Size;
+        private readonly AdPosition m_Position;
+        private bool m_Destroyed;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad { add { } remove { } }
+
+        static BannerView()
+        {
+            Player.Overlays.Add(Describe);
+        }
+
+        public BannerView(string AdUnitId, AdSize Size, AdPosition Position)
+        {
+            m_AdUnitId = AdUnitId;
+            m_Size = Size;
+            m_Position = Position;
+        }
+
+        // As with the plugin, a banner that loads is shown until hidden.
+        public void LoadAd(AdRequest Request)
+        {
+            Show();
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Show()
+        {
+            if (!m_Destroyed && !m_Shown.Contains(this))
+            {
+                m_Shown.Add(this);
+            }
+        }
+
+        public void Hide()
+        {
+            m_Shown.Remove(this);
+        }
+
+        public void Destroy()
+        {
+            m_Destroyed = true;
+            Hide();
+        }
+
+        private static IEnumerable<string> Describe()
+        {
+            foreach (BannerView Banner in m_Shown.ToArray())
+            {
+                yield return "ad banner " + Banner.m_AdUnitId + " at " + Banner.m_Position + ", "
+                    + Banner.m_Size.Width + "x" + Banner.m_Size.Height + " dp";
+            }
+        }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        private string m_AdUnitId;
+        private bool m_Loaded;
+
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad { add { } remove { } }
+
+        private RewardBasedVideoAd()
+        {
+        }
+
+        public void LoadAd(AdRequest Request, string AdUnitId)
+        {
+            m_AdUnitId = AdUnitId;
+            m_Loaded = true;
+        }
+
+        public bool IsLoaded()
+        {
+            return m_Loaded;
+        }
+
+        public void Show()
+        {
+            if (!m_Loaded)
+            {
+                return;
+            }
+            m_Loaded = false;
+            Player.Print("ad video " + m_AdUnitId + " played to the end");
+            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
