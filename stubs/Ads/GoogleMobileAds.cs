@@ -101,6 +101,13 @@ namespace GoogleMobileAds.Api
             Hide();
         }
 
+        // The player's reset: a new game starts with no banner on screen and a fresh video.
+        internal static void Reset()
+        {
+            m_Shown.Clear();
+            RewardBasedVideoAd.Reset();
+        }
+
         private static IEnumerable<string> Describe()
         {
             foreach (BannerView Banner in m_Shown.ToArray())
@@ -116,7 +123,8 @@ namespace GoogleMobileAds.Api
         private string m_AdUnitId;
         private bool m_Loaded;
 
-        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
+        internal static void Reset() { Instance = new RewardBasedVideoAd(); }
 
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;

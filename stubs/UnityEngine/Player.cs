@@ -200,6 +200,7 @@ namespace UnityEngine
             Input.EndFrame();
             Application.ResetLog();
             AssetBundle.UnloadAll();
+            GoogleMobileAds.Api.BannerView.Reset();
         }
 
         /// <summary>Finds the active object whose path (from its root) is NAME or ends with /NAME.</summary>

@@ -165,6 +165,7 @@ namespace UnityEngine
             var Instance = Activator.CreateInstance(Type, true);
             foreach (var P in V.EnumerateObject())
             {
+                if (P.Name == "name" && Instance is Object) { ((Object)Instance).name = P.Value.GetString(); continue; }
                 var Field = Type.GetField(P.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (Field == null) throw new ArgumentException(Type.Name + " has no field " + P.Name);
                 Field.SetValue(Instance, Convert(P.Value, Field.FieldType, Resolve));
