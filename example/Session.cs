@@ -50,7 +50,12 @@ public class Session
                 break;
             case "pause": Command = () => Player.ApplicationPause(true); break;
             case "resume": Command = () => Player.ApplicationPause(false); break;
-            case "gui": IMGUIPlayer.Press(Line.Trim().Substring(4).Trim()); Command = () => { }; break;
+            case "gui":
+                // Pressed in the next frame's OnGUI pass; the frame after it draws the outcome.
+                IMGUIPlayer.Press(Line.Trim().Substring(4).Trim());
+                Player.Frame();
+                Command = () => { };
+                break;
             default: Player.Print("example: unknown command " + Words[0]); return true;
         }
         Player.Queue(() =>

@@ -296,7 +296,7 @@ namespace UnityEngine
                     string What = G.enabled && G.color.a > 0 ? G.Describe() : null;
                     if (What == null) continue;
                     var R = ((RectTransform)Go.transform).ScreenRect;
-                    if (R.width <= 0 || R.height <= 0) continue;
+                    if (R.width <= 0 || (R.height <= 0 && !(G is Text))) continue;
                     Lines.Add(string.Format("{0} [{1:0},{2:0} {3:0}x{4:0}] {5}", PathOf(Go), R.x, R.y, R.width, R.height, What));
                 }
             }
