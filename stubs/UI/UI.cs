@@ -42,10 +42,10 @@ namespace UnityEngine.UI
 
         internal override string Describe()
         {
-            if (m_Type == Type.Filled && m_FillAmount <= 0) return null;
+            if (m_FillAmount <= 0) return null;
             string What = m_Sprite != null ? "sprite " + m_Sprite.name : "image";
             if (color != Color.white) What += " " + color;
-            if (m_Type == Type.Filled) What += string.Format(" fill {0:0.##}", m_FillAmount);
+            if (m_FillAmount < 1) What += string.Format(" fill {0:0.##}", m_FillAmount);
             return What;
         }
     }
