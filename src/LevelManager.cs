@@ -101,7 +101,7 @@ public class LevelManager : MonoBehaviour
     {
         PanelBase PanelBase = m_PanelCloseStacks.Pop();
 
-        if (PanelBase.m_IsDrakOpenClose[0])
+        if (PanelBase.m_IsDrakOpenClose[1])
         {
             UIRoot.Instance.ShowBlack(false, () =>
             {
