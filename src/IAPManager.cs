@@ -74,6 +74,7 @@ public class IAPManager : IStoreListener
         m_IsPurchasing = true;
         m_extensions.GetExtension<IAppleExtensions>().RestoreTransactions((result) =>
         {
+            CoroutineManager.Instance.RemoveCoroutine("PurchaseTimer");
             UIRoot.Instance.CloseLoading(true);
             if (result)
             {
@@ -127,6 +128,7 @@ public class IAPManager : IStoreListener
     IEnumerator PurchaseTimer()
     {
         yield return new WaitForSeconds(10);
+        UIRoot.Instance.CloseLoading(true);
         WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowConnectionFailed();
         CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());
     }

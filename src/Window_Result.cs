@@ -187,13 +187,7 @@ public class Window_Result : WindowBase
         {
             //计算应该获得的是评价窗口还是观看广告
             Window_CW CW = WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW);
-            CW.m_CloseCallback = () =>
-            {
-                if (AdManager.Instance.m_LoadedMed)
-                {
-                    AdManager.Instance.m_BannerMed.Show();
-                }
-            };
+            CW.ShowWatchAd();
             if (!GameDataManager.IsAppraise && (int)LevelManager.Instance.m_LevelNow.m_LevelName > 2)
             {
                 DateTime StartTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
@@ -201,11 +195,16 @@ public class Window_Result : WindowBase
                 if (Interval > 1525615189)
                 {
                     //显示评价窗口
-                    WindowManager.Instance.OpenWindow<Window_CW>(WindowName.Window_CW).ShowAppraise();
-                    return;
+                    CW.ShowAppraise();
                 }
             }
-            CW.ShowWatchAd();
+            CW.m_CloseCallback = () =>
+            {
+                if (AdManager.Instance.m_LoadedMed)
+                {
+                    AdManager.Instance.m_BannerMed.Show();
+                }
+            };
         }
     }
 

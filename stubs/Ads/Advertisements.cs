@@ -1,4 +1,5 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad network here; once initialized, every video is ready and plays to the end.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad network here; once initialized, every video is ready and plays
+// to the end. As with the SDK, Show returns at once and the result comes afterwards (at the player's next command or frame).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -26,8 +27,11 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string PlacementId, ShowOptions Options)
         {
-            Player.Print("Unity Ads video " + PlacementId + " played to the end");
-            Options?.resultCallback?.Invoke(ShowResult.Finished);
+            Player.Queue(() =>
+            {
+                Player.Print("Unity Ads video " + PlacementId + " played to the end");
+                Options?.resultCallback?.Invoke(ShowResult.Finished);
+            });
         }
     }
 }

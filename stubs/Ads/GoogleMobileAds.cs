@@ -1,4 +1,5 @@
-// Stand-in for the Google Mobile Ads (AdMob) Unity plugin's API: no ad network here; every ad loads at once as a blank one.
+// Stand-in for the Google Mobile Ads (AdMob) Unity plugin's API: no ad network here; every banner loads at once as a blank
+// one; a reward video takes a few seconds to load (unscaled clock), so right after one is watched the next is not loaded yet.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -120,8 +121,9 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd
     {
+        internal const float LoadSeconds = 3;
         private string m_AdUnitId;
-        private bool m_Loaded;
+        private float m_ReadyAt = float.PositiveInfinity;
 
         public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
         internal static void Reset() { Instance = new RewardBasedVideoAd(); }
@@ -137,21 +139,21 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest Request, string AdUnitId)
         {
             m_AdUnitId = AdUnitId;
-            m_Loaded = true;
+            m_ReadyAt = Time.unscaledTime + LoadSeconds;
         }
 
         public bool IsLoaded()
         {
-            return m_Loaded;
+            return Time.unscaledTime >= m_ReadyAt;
         }
 
         public void Show()
         {
-            if (!m_Loaded)
+            if (!IsLoaded())
             {
                 return;
             }
-            m_Loaded = false;
+            m_ReadyAt = float.PositiveInfinity;
             Player.Print("ad video " + m_AdUnitId + " played to the end");
             OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
             OnAdClosed?.Invoke(this, EventArgs.Empty);

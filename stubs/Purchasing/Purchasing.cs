@@ -1,6 +1,8 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): a billing service that cannot be had here; it answers unpaid.
+// Stand-in for Unity IAP (UnityEngine.Purchasing): a billing service that cannot be had here; it answers unpaid,
+// a second after it is asked (the store's own dialog), as a real store answers later, never within the call.
 using System;
 using System.Collections.Generic;
+using DG.Tweening;
 
 namespace UnityEngine.Purchasing
 {
@@ -98,8 +100,8 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(string ProductId)
         {
             Product Item = Array.Find(products.all, P => P.definition.id == ProductId);
-            Listener.OnPurchaseFailed(Item ?? new Product(new ProductDefinition(ProductId, ProductType.Consumable), new ProductMetadata("")),
-                Item == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined);
+            Later(() => Listener.OnPurchaseFailed(Item ?? new Product(new ProductDefinition(ProductId, ProductType.Consumable), new ProductMetadata("")),
+                Item == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined));
         }
 
         public T GetExtension<T>() where T : IStoreExtension
@@ -107,9 +109,16 @@ namespace UnityEngine.Purchasing
             return this is T Extension ? Extension : default;
         }
 
+        // Nothing was ever bought, so nothing comes back: the restore answers false.
         public void RestoreTransactions(Action<bool> Callback)
         {
-            Callback(false);
+            Later(() => Callback(false));
+        }
+
+        // The answer a second later on the unscaled clock (the player's reset drops one still pending).
+        static void Later(Action Answer)
+        {
+            DOTween.Sequence().AppendInterval(1).SetUpdate(true).OnComplete(() => Answer());
         }
     }
 }
