@@ -5,25 +5,14 @@ using UnityEngine;
 /// </summary>
 public class LoadAssetOperation : LoadAssetOperationBase
 {
-    private AssetBundleRequest m_Request;
-    private LoadFinishCallBack m_CallBack;
-
     public LoadAssetOperation(AssetBundleRequest Request, LoadFinishCallBack CallBack)
-    {
-        m_Request = Request;
-        m_CallBack = CallBack;
-    }
-
-    public override bool IsDone()
-    {
-        if (!m_Request.isDone)
+        : base(Request, () =>
         {
-            return false;
-        }
-        if (m_CallBack != null)
-        {
-            m_CallBack(m_Request.asset);
-        }
-        return true;
+            if (CallBack != null)
+            {
+                CallBack(Request.asset);
+            }
+        })
+    {
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -7,25 +6,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class LoadLevelOperation : LoadOperationBase
 {
-    private AsyncOperation m_Request;
-    private Action m_CallBack;
-
     public LoadLevelOperation(string LevelName, LoadSceneMode LoadMode, Action CallBack)
+        : base(SceneManager.LoadSceneAsync(LevelName, LoadMode), CallBack)
     {
-        m_Request = SceneManager.LoadSceneAsync(LevelName, LoadMode);
-        m_CallBack = CallBack;
-    }
-
-    public override bool IsDone()
-    {
-        if (!m_Request.isDone)
-        {
-            return false;
-        }
-        if (m_CallBack != null)
-        {
-            m_CallBack();
-        }
-        return true;
     }
 }

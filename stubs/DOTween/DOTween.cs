@@ -66,16 +66,8 @@ namespace DG.Tweening
 
         internal static void Call(TweenCallback Callback)
         {
-            if (Callback == null)
-                return;
-            try
-            {
-                Callback();
-            }
-            catch (Exception E)
-            {
-                UnityEngine.Debug.LogException(E);
-            }
+            if (Callback != null)
+                UnityEngine.Player.Call(() => Callback());
         }
 
         // Eased progress for X in [0, 1]; Back overshoots with 1.70158.

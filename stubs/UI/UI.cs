@@ -90,9 +90,10 @@ namespace UnityEngine.UI
             if (!interactable || !isActiveAndEnabled) return;
             foreach (var Call in m_Calls)
             {
-                var Target = Call.m_Target.m_Components.FirstOrDefault(C => C.GetType().GetMethods().Any(M => M.Name == Call.m_Method));
-                if (Target == null) throw new MissingMethodException(Call.m_Target.name, Call.m_Method);
-                var Method = Target.GetType().GetMethods().First(M => M.Name == Call.m_Method);
+                var Found = Call.m_Target.m_Components.Select(C => new { Target = C, Method = C.GetType().GetMethods().FirstOrDefault(M => M.Name == Call.m_Method) }).FirstOrDefault(X => X.Method != null);
+                if (Found == null) throw new MissingMethodException(Call.m_Target.name, Call.m_Method);
+                Component Target = Found.Target;
+                var Method = Found.Method;
                 object[] Args = null;
                 if (Method.GetParameters().Length == 1)
                 {
@@ -106,11 +107,8 @@ namespace UnityEngine.UI
 
     public class Canvas : Behaviour
     {
-        void Awake() { Place(); }
-        void Update() { Place(); }
-
         /// <summary>A root canvas is centred on the screen and scaled as its CanvasScaler says.</summary>
-        void Place()
+        void Awake()
         {
             if (transform.parent != null) return;
             transform.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
@@ -146,10 +144,7 @@ namespace UnityEngine.UI
     {
         public float spacing;
 
-        void LateUpdate() { Layout(); }
-        void Update() { Layout(); }
-
-        void Layout()
+        void LateUpdate()
         {
             float X = -((RectTransform)transform).sizeDelta.x / 2;
             foreach (RectTransform Child in transform)

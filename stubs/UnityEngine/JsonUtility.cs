@@ -41,16 +41,7 @@ namespace UnityEngine
                     return Type.IsEnum ? Enum.ToObject(Type, E.GetInt64()) : System.Convert.ChangeType(E.GetDouble(), Type);
                 case JsonValueKind.Array:
                     var Element = Type.IsArray ? Type.GetElementType() : Type.GetGenericArguments()[0];
-                    var Items = E.EnumerateArray().Select(X => Read(X, Element)).ToList();
-                    if (Type.IsArray)
-                    {
-                        var Array = System.Array.CreateInstance(Element, Items.Count);
-                        for (int i = 0; i < Items.Count; i++) Array.SetValue(Items[i], i);
-                        return Array;
-                    }
-                    var List = (IList)Activator.CreateInstance(Type);
-                    foreach (var Item in Items) List.Add(Item);
-                    return List;
+                    return Serialization.Collection(Type, E.EnumerateArray().Select(X => Read(X, Element)));
             }
             var Result = Type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(Type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(Type);
             foreach (var F in Serialization.Fields(Type))

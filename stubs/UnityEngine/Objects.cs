@@ -106,13 +106,7 @@ namespace UnityEngine
             bool Received = false;
             if (activeInHierarchy)
             {
-                foreach (var Component in m_Components.ToArray())
-                {
-                    var Method = Lifecycle.Find(Component.GetType(), MethodName);
-                    if (Method == null) continue;
-                    Received = true;
-                    Player.Call(() => Method.Invoke(Component, Method.GetParameters().Length == 0 ? null : new[] { Value }));
-                }
+                foreach (var Component in m_Components.ToArray()) Received |= Player.Invoke(Component, MethodName, Value);
             }
             if (!Received && Options == SendMessageOptions.RequireReceiver)
             {

@@ -86,10 +86,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(object Target, string Method, params object[] Args)
+        /// <summary>Calls the target's method of that name, if it has one (true then).</summary>
+        internal static bool Invoke(object Target, string Method, params object[] Args)
         {
             var Info = Lifecycle.Find(Target.GetType(), Method);
             if (Info != null) Call(() => Info.Invoke(Target, Info.GetParameters().Length == 0 ? null : Args));
+            return Info != null;
         }
 
         /// <summary>Runs game code; an exception is logged as LogType.Exception and the frame goes on.</summary>

@@ -134,18 +134,10 @@ namespace UnityEngine
                 if (Type == typeof(Vector3)) return new Vector3(F[0], F[1], F.Length > 2 ? F[2] : 0);
                 return new Color(F[0], F[1], F[2], F.Length > 3 ? F[3] : 1);
             }
-            if (Type.IsArray)
+            if (Type.IsArray || (Type.IsGenericType && Type.GetGenericTypeDefinition() == typeof(List<>)))
             {
-                var Items = V.EnumerateArray().Select(X => Convert(X, Type.GetElementType(), Resolve)).ToArray();
-                var Array = System.Array.CreateInstance(Type.GetElementType(), Items.Length);
-                for (int i = 0; i < Items.Length; i++) Array.SetValue(Items[i], i);
-                return Array;
-            }
-            if (Type.IsGenericType && Type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var List = (IList)Activator.CreateInstance(Type);
-                foreach (var X in V.EnumerateArray()) List.Add(Convert(X, Type.GetGenericArguments()[0], Resolve));
-                return List;
+                var Element = Type.IsArray ? Type.GetElementType() : Type.GetGenericArguments()[0];
+                return Serialization.Collection(Type, V.EnumerateArray().Select(X => Convert(X, Element, Resolve)));
             }
             if (Type == typeof(Sprite)) return Asset<Sprite>("textures", V.GetString());
             if (Type == typeof(AudioClip)) return Asset<AudioClip>("sounds", V.GetString());
@@ -231,6 +223,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A serialized array or List of the given type holding the items.</summary>
+        internal static object Collection(Type Type, IEnumerable<object> Items)
+        {
+            var Element = Type.IsArray ? Type.GetElementType() : Type.GetGenericArguments()[0];
+            var List = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Element));
+            foreach (var Item in Items) List.Add(Item);
+            if (!Type.IsArray) return List;
+            var Array = System.Array.CreateInstance(Element, List.Count);
+            List.CopyTo(Array, 0);
+            return Array;
+        }
+
         internal static bool Serializable(Type Type)
         {
             if (Type.IsPrimitive || Type.IsEnum || Type == typeof(string) || typeof(Object).IsAssignableFrom(Type)) return true;
@@ -261,19 +265,7 @@ namespace UnityEngine
             if (Value == null || Value is string || Value.GetType().IsValueType) return Value;
             var O = Value as Object;
             if (O != null) { Object Mapped; return Map.TryGetValue(O, out Mapped) ? Mapped : O; }
-            if (Value is Array)
-            {
-                var Source = (Array)Value;
-                var Result = Array.CreateInstance(Source.GetType().GetElementType(), Source.Length);
-                for (int i = 0; i < Source.Length; i++) Result.SetValue(Copy(Source.GetValue(i), Map), i);
-                return Result;
-            }
-            if (Value is IList)
-            {
-                var Result = (IList)Activator.CreateInstance(Value.GetType());
-                foreach (var Item in (IList)Value) Result.Add(Copy(Item, Map));
-                return Result;
-            }
+            if (Value is IList) return Collection(Value.GetType(), ((IList)Value).Cast<object>().Select(Item => Copy(Item, Map)).ToList());
             var Clone = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(Value.GetType());
             CopyFields(Value, Clone, Map);
             return Clone;
