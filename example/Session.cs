@@ -70,6 +70,8 @@ public class Session
             }
         });
         Player.Frame();
+        // A click or drag presses in that frame and releases in the next.
+        if (Words[0] == "click" || Words[0] == "drag") Player.Frame();
         return true;
     }
 }

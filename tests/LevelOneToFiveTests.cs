@@ -163,6 +163,10 @@ public class LevelOneToFiveTests : GameTest
         Run("click BtnSetting");
         Assert.True(IsOpen(WindowName.Window_Setting));
         Assert.Equal(new Vector3(150, 900, 0), Ring.transform.position);
+        // The press is seen while the settings still cover it: closing them plays no ring.
+        Run("wait 0.5", "click BtnClose");
+        Assert.False(IsOpen(WindowName.Window_Setting));
+        Assert.Equal(new Vector3(150, 900, 0), Ring.transform.position);
     }
 
     // Sign: what shows only once the level is decided (a monitor's side scene).
@@ -187,18 +191,19 @@ public class LevelOneToFiveTests : GameTest
     }
 
     [Theory]
-    [InlineData(3.633, false)]
-    [InlineData(3.667, true)]
-    [InlineData(4.133, true)]
-    [InlineData(4.167, false)]
+    [InlineData(3.533, false)]
+    [InlineData(3.567, true)]
+    [InlineData(4.033, true)]
+    [InlineData(4.067, false)]
     public void Level5GlueWinsOnlyWhileThePhoneHandIsAtLeast20Across(double Wait, bool Won)
     {
         Reach(5);
-        Run("click L5GlueSpot", "wait 1", "click 80 180", "wait " + Wait);
+        // The click stops the hand where the level judged it.
+        Run("click L5GlueSpot", "wait 1", "click 80 180", "wait " + Wait, "click L5Head");
         float X = ((Level5)LevelManager.Instance.m_LevelNow).m_HandPhoneTrans.anchoredPosition.x;
         Assert.Equal(Won, X >= 20);
         Assert.InRange(X, 17, 23);
-        Run("click L5Head", "wait 3.5");
+        Run("wait 3.5");
         Ends(Won);
         Assert.True(Sees(Won ? "MonitorWin" : "MonitorLose"));
         Assert.False(Sees("BagItem(Clone)"));

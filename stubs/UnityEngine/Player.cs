@@ -144,14 +144,14 @@ namespace UnityEngine
                 .Where(B => B.enabled && !B.m_Destroyed).ToList();
         }
 
-        /// <summary>Queues an action (a command's effect) for the start of the next frame.</summary>
+        /// <summary>Queues an action (a command's effect, a release) for the start of the next frame.</summary>
         public static void Queue(Action Action) { m_Commands.Enqueue(Action); }
 
         /// <summary>Runs one frame: input, Start, Update, coroutines, tweens, LateUpdate, OnGUI, destroys.</summary>
         public static void Frame()
         {
             Time.Advance();
-            while (m_Commands.Count > 0) Call(m_Commands.Dequeue());
+            for (int Count = m_Commands.Count; Count > 0; Count--) Call(m_Commands.Dequeue());
             var Behaviours = ActiveBehaviours();
             foreach (var B in Behaviours)
             {
@@ -254,37 +254,47 @@ namespace UnityEngine
             return new PointerEventData(EventSystem.current) { position = Point, pressPosition = Point };
         }
 
-        /// <summary>A click at a screen point, delivered to the topmost hit object or its nearest ancestor with a handler.</summary>
+        /// <summary>A click at a screen point: pressed in this frame; released in the next, when the click goes to the topmost object hit at the press or its nearest ancestor with a handler.</summary>
         public static void Click(Vector2 Point)
         {
-            GameObject Hit, Target;
+            GameObject Hit;
             var Data = Press(Point, out Hit);
             if (Hit == null) return;
-            Data.pointerPress = Hit;
-            foreach (var Handler in Handlers<IPointerClickHandler>(Hit, out Target))
+            Queue(() =>
             {
-                var H = Handler;
-                Call(() => H.OnPointerClick(Data));
-            }
+                GameObject Target;
+                if (Hit == null) return;
+                Data.pointerPress = Hit;
+                foreach (var Handler in Handlers<IPointerClickHandler>(Hit, out Target))
+                {
+                    var H = Handler;
+                    Call(() => H.OnPointerClick(Data));
+                }
+            });
         }
 
-        /// <summary>Presses at From, drags in steps to To and releases there.</summary>
+        /// <summary>Presses at From in this frame; in the next, drags in steps to To and releases there.</summary>
         public static void Drag(Vector2 From, Vector2 To)
         {
-            GameObject Hit, Target;
+            GameObject Hit;
             var Data = Press(From, out Hit);
             if (Hit == null) return;
-            var DragHandlers = Handlers<IDragHandler>(Hit, out Target);
-            if (Target == null) return;
-            Data.pointerDrag = Target;
-            foreach (var H in Target.GetComponents<IBeginDragHandler>()) Call(() => H.OnBeginDrag(Data));
-            for (int Step = 1; Step <= 5; Step++)
+            Queue(() =>
             {
-                Data.position = Vector2.Lerp(From, To, Step / 5f);
-                Input.m_MousePosition = Data.position;
-                foreach (var H in DragHandlers) Call(() => H.OnDrag(Data));
-            }
-            foreach (var H in Target.GetComponents<IEndDragHandler>()) Call(() => H.OnEndDrag(Data));
+                GameObject Target;
+                if (Hit == null) return;
+                var DragHandlers = Handlers<IDragHandler>(Hit, out Target);
+                if (Target == null) return;
+                Data.pointerDrag = Target;
+                foreach (var H in Target.GetComponents<IBeginDragHandler>()) Call(() => H.OnBeginDrag(Data));
+                for (int Step = 1; Step <= 5; Step++)
+                {
+                    Data.position = Vector2.Lerp(From, To, Step / 5f);
+                    Input.m_MousePosition = Data.position;
+                    foreach (var H in DragHandlers) Call(() => H.OnDrag(Data));
+                }
+                foreach (var H in Target.GetComponents<IEndDragHandler>()) Call(() => H.OnEndDrag(Data));
+            });
         }
 
         /// <summary>What the screen shows, in drawing order, then the overlays.</summary>
@@ -299,6 +309,7 @@ namespace UnityEngine
                     if (What == null) continue;
                     var R = ((RectTransform)Go.transform).ScreenRect;
                     if (R.width <= 0 || (R.height <= 0 && !(G is Text))) continue;
+                    if (R.x >= Screen.width || R.y >= Screen.height || R.xMax <= 0 || R.yMax <= 0) continue;
                     Lines.Add(string.Format("{0} [{1:0},{2:0} {3:0}x{4:0}] {5}", PathOf(Go), R.x, R.y, R.width, R.height, What));
                 }
             }
