@@ -55,7 +55,7 @@ public class AdManager : MonoBehaviour
                 switch (m_AdmobInfos.Dequeue())
                 {
                     case MobInfo.RewardClosed:
-                        SoundManager.Instance.SetSoundVolume(1f);
+                        SoundManager.Instance.SetSoundVolume(GameDataManager.IsSoundOn ? 1 : 0);
                         m_RewardVideo.LoadAd(m_Request, AppConst.MobRewardID);
                         break;
                     case MobInfo.Reward:
@@ -197,13 +197,13 @@ public class AdManager : MonoBehaviour
             case ShowResult.Finished:
                 if (m_RewardVideoFinish != null)
                     m_RewardVideoFinish();
-                SoundManager.Instance.SetSoundVolume(1f);
+                SoundManager.Instance.SetSoundVolume(GameDataManager.IsSoundOn ? 1 : 0);
                 break;
             case ShowResult.Failed:
-                SoundManager.Instance.SetSoundVolume(1f);
+                SoundManager.Instance.SetSoundVolume(GameDataManager.IsSoundOn ? 1 : 0);
                 break;
             case ShowResult.Skipped:
-                SoundManager.Instance.SetSoundVolume(1f);
+                SoundManager.Instance.SetSoundVolume(GameDataManager.IsSoundOn ? 1 : 0);
                 break;
             default:
                 break;

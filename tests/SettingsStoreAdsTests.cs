@@ -107,6 +107,15 @@ public class SettingsStoreAdsTests : GameTest
     }
 
     [Fact]
+    public void AVideoWatchedToTheEndLeavesTheSoundSwitchedOff()
+    {
+        Boot();
+        Run("click BtnStart", "wait 2", "click BtnSetting", "click BtnSound", "click BtnTip", "click BtnYes", "wait 0.1");
+        Assert.Contains("ad video YOUR_ADMOB_REWARD_UNIT_ID played to the end", Output);
+        Assert.Contains("audio: ui_notice volume 0", Printed("click BtnClose"));
+    }
+
+    [Fact]
     public void NoOnTheTipDialogPutsBackTheCentreBanner()
     {
         Boot();
