@@ -19,7 +19,7 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
-        Player.Output = Output.Add;
+        Player.m_Output = Output.Add;
     }
 
     /// <summary>Starts the game (again) and runs a second of frames: the start window is open.</summary>
@@ -65,7 +65,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        Player.Output = Console.WriteLine;
+        Player.m_Output = Console.WriteLine;
         Player.Reset();
         Directory.Delete(DataDir, true);
     }

@@ -66,7 +66,7 @@ namespace GoogleMobileAds.Api
 
         static BannerView()
         {
-            Player.Overlays.Add(Describe);
+            Player.m_Overlays.Add(Describe);
         }
 
         public BannerView(string AdUnitId, AdSize Size, AdPosition Position)

@@ -16,12 +16,12 @@ namespace UnityEngine
         static Queue<Action> m_Commands = new Queue<Action>();
 
         /// <summary>Where printed lines go (the example's output); tests may point it elsewhere.</summary>
-        public static Action<string> Output = Console.WriteLine;
+        public static Action<string> m_Output = Console.WriteLine;
 
         /// <summary>Things on screen that are not GameObjects (the IMGUI console, ad banners): lines for `show`.</summary>
-        public static List<Func<IEnumerable<string>>> Overlays = new List<Func<IEnumerable<string>>>();
+        public static List<Func<IEnumerable<string>>> m_Overlays = new List<Func<IEnumerable<string>>>();
 
-        public static void Print(string Line) { Output(Line); }
+        public static void Print(string Line) { m_Output(Line); }
 
         internal static void AddRoot(GameObject Go) { if (!m_Roots.Contains(Go)) m_Roots.Add(Go); Go.m_Registered = !Go.m_IsAsset; }
         internal static void RemoveRoot(GameObject Go) { m_Roots.Remove(Go); }
@@ -313,7 +313,7 @@ namespace UnityEngine
                     Lines.Add(string.Format("{0} [{1:0},{2:0} {3:0}x{4:0}] {5}", PathOf(Go), R.x, R.y, R.width, R.height, What));
                 }
             }
-            foreach (var Overlay in Overlays.ToArray()) Lines.AddRange(Overlay());
+            foreach (var Overlay in m_Overlays.ToArray()) Lines.AddRange(Overlay());
             Lines.AddRange(IMGUIPlayer.Describe());
             return Lines;
         }
