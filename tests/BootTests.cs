@@ -55,7 +55,7 @@ public class BootTests : GameTest
         Boot();
         Assert.Equal(Column, GameDataManager.Language);
         var Text = AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gamedatas, "GameData_Language").text;
-        var Row = JsonUtility.FromJson<GameDatas>(Text).Datas.First(D => D.Data[0] == "210").Data;
+        var Row = JsonUtility.FromJson<GameDatas>(Text).Datas.First(Row => Row.Data[0] == "210").Data;
         Assert.Contains(Show(), Line => Line.Contains("text \"" + Row[Column].Replace("[index]", "1").Replace("\\n", "\\n")));
     }
 
@@ -72,7 +72,6 @@ public class BootTests : GameTest
         Assert.Null(Manager.LoadAsset<Sprite>(AssetBundleNames.textures, "noSuchSprite"));
 
         UnityEngine.Object Loaded = null;
-        Manager.StartCoroutine(Manager.LoadAssetAsync<GameObject>(AssetBundleNames.textures, "title2", Asset => Loaded = Asset));
         Assert.Null(Manager.LoadAssetAsync<Sprite>(AssetBundleNames.prefabs, "UIRoot"));
         var Sprite = Manager.LoadAssetAsync<Sprite>(AssetBundleNames.textures, "title2", Asset => Loaded = Asset);
         Manager.StartCoroutine(Sprite);

@@ -14,9 +14,9 @@ public class LevelOneToFiveTests : GameTest
         Run("click BtnStart");
     }
 
-    bool Sees(string What) { return Show().Any(L => L.Contains(What)); }
+    bool Sees(string What) { return Show().Any(Line => Line.Contains(What)); }
 
-    bool Heard(string Clip) { return Output.Any(L => L.StartsWith("audio: " + Clip + " ")); }
+    bool Heard(string Clip) { return Output.Any(Line => Line.StartsWith("audio: " + Clip + " ")); }
 
     Window_Bag Bag { get { return Window<Window_Bag>(WindowName.Window_Bag); } }
 
@@ -73,7 +73,7 @@ public class LevelOneToFiveTests : GameTest
         float Y(int I) { return ((RectTransform)Title.GetChild(I)).anchoredPosition.y; }
         Assert.True(Y(0) < Y(Title.childCount - 1) && Y(Title.childCount - 1) == 300);
         Run("wait 2");
-        Assert.All(Enumerable.Range(0, Title.childCount), I => Assert.Equal(0, Y(I)));
+        Assert.All(Enumerable.Range(0, Title.childCount), Index => Assert.Equal(0, Y(Index)));
         Ends(true);
         Assert.Equal(1, GameDataManager.LevelNow);
         Run("click BtnNext");
@@ -214,7 +214,7 @@ public class LevelOneToFiveTests : GameTest
     {
         Reach(4);
         Run("click L4MagnetSpot", "wait 1", "click 80 180");
-        int Waves() { return Output.Count(L => L.StartsWith("audio: effect_electricWave")); }
+        int Waves() { return Output.Count(Line => Line.StartsWith("audio: effect_electricWave")); }
         int Before = Waves();
         Run("click L4MyHelmet", "wait 4.4");
         Assert.Equal(Before + 3, Waves());

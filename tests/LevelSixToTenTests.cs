@@ -19,11 +19,11 @@ public class LevelSixToTenTests : GameTest
 
     void Slot(int K, params string[] Then) { Run("click " + (K * 130 - 50) + " 180"); Run(Then); }
 
-    bool Sees(string What) { return Show().Any(L => L.Contains(What)); }
+    bool Sees(string What) { return Show().Any(Line => Line.Contains(What)); }
 
-    bool Heard(string Clip) { return Output.Any(L => L.StartsWith("audio: " + Clip + " ")); }
+    bool Heard(string Clip) { return Output.Any(Line => Line.StartsWith("audio: " + Clip + " ")); }
 
-    bool Quiet(params string[] Lines) { return Printed(Lines).All(L => L.StartsWith(">")); }
+    bool Quiet(params string[] Lines) { return Printed(Lines).All(Line => Line.StartsWith(">")); }
 
     void Ends(bool Won, double Wait)
     {
@@ -78,7 +78,7 @@ public class LevelSixToTenTests : GameTest
         Assert.True(Sees("L6Man/Face2") && !Sees("L6Jacket "));
         Run("wait 1", "click L6Window", "wait 0.6", "click L6Window", "wait 0.6"); // 1, then 2 again
         Assert.True(Sees("L6Man/Body0") && Sees("L6Jacket ") && Sees("L6Man/Face1"));
-        Assert.Single(Output, L => L.StartsWith("audio: effect_pant"));
+        Assert.Single(Output, Line => Line.StartsWith("audio: effect_pant"));
     }
 
     [Theory]
@@ -112,7 +112,7 @@ public class LevelSixToTenTests : GameTest
     public void Level7MissedBlinderSnapsBackAndTheStrikeLoses()
     {
         Reach(7);
-        var Before = Show().First(L => L.Contains("/L7Blinder "));
+        var Before = Show().First(Line => Line.Contains("/L7Blinder "));
         Run("drag L7Blinder 360 700");
         Assert.Contains(Before, Show());
         Assert.True(Heard("effect_hitHand"));
@@ -135,7 +135,7 @@ public class LevelSixToTenTests : GameTest
     public void ASoundSpotPlaysItsClipOnEveryClick()
     {
         Reach(7);
-        Assert.Equal(2, Printed("click L7Crow", "click L7Crow").Count(L => L.StartsWith("audio: effect_crow ")));
+        Assert.Equal(2, Printed("click L7Crow", "click L7Crow").Count(Line => Line.StartsWith("audio: effect_crow ")));
     }
 
     [Fact]
@@ -227,8 +227,8 @@ public class LevelSixToTenTests : GameTest
         Slot(First);
         Slot(Second, "click CSIcon", "wait 0.6");
         var Screen = Show();
-        Assert.Contains(Screen, L => L.EndsWith("sprite L10Water"));
-        Assert.DoesNotContain(Screen, L => L.Contains("sprite L10HotWater") || L.Contains("sprite L10ColdWater"));
+        Assert.Contains(Screen, Line => Line.EndsWith("sprite L10Water"));
+        Assert.DoesNotContain(Screen, Line => Line.Contains("sprite L10HotWater") || Line.Contains("sprite L10ColdWater"));
         Run("click L10Man", "wait 1");
         Assert.True(Heard("effect_glass") && Sees("L10ManSleep"));
         Ends(true, 3);
@@ -254,7 +254,7 @@ public class LevelSixToTenTests : GameTest
             Assert.False(Sees("Result(Clone)"));
             Run("click L10Cup", "wait 0.6");
             Slot(1, "click L10Man", "wait 2");
-            if (Drink < 4) Assert.Equal(Drink, Show().Count(L => L.Contains("L10ManGo/Belly")));
+            if (Drink < 4) Assert.Equal(Drink, Show().Count(Line => Line.Contains("L10ManGo/Belly")));
         }
         Assert.True(Heard("effect_vomit") && Sees("L10ManVomit"));
         Ends(false, 2);

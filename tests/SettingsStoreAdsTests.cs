@@ -13,7 +13,7 @@ public class SettingsStoreAdsTests : GameTest
     {
         public Action Buy;
         public ProductCollection products { get; } = new ProductCollection(new[] { new Product(new ProductDefinition("get_all_answer", ProductType.Consumable), new ProductMetadata("¥6")) });
-        public void InitiatePurchase(string Id) { Buy?.Invoke(); }
+        public void InitiatePurchase(string Id) { if (Buy != null) Buy(); }
         public T GetExtension<T>() where T : IStoreExtension { return default; }
     }
 
@@ -137,7 +137,8 @@ public class SettingsStoreAdsTests : GameTest
         Assert.True(Shows("/FloatingText ") && Shows("text \"Purchase failed. Please try again later.\""));
         Assert.False(Shows("/LoadingSign "));
         Assert.False(GameDataManager.GetAllAnswer);
-        Run("wait 3");
+        Run("wait 3", "pause");
+        Assert.True(IsOpen(WindowName.Window_Pause));
     }
 
     [Fact]
@@ -172,7 +173,7 @@ public class SettingsStoreAdsTests : GameTest
         Assert.False(IsOpen(WindowName.Window_CW));
         Run("resume", "wait 0.3");
         Assert.True(Shows("text \"Network error\"") && Shows("/OkGo/BtnOk "));
-        Assert.False(Shows("/YNGo/BtnYes "));
+        Assert.False(Shows("/YNGo/BtnYes ") || Shows("/LoadingBg "));
         Run("wait 3", "pause");
         Assert.True(IsOpen(WindowName.Window_Pause));
     }
@@ -186,7 +187,8 @@ public class SettingsStoreAdsTests : GameTest
         Run("wait 1.1");
         Assert.True(Shows("text \"Restore failed. Please try again later.\""));
         Assert.False(GameDataManager.GetAllAnswer);
-        Run("wait 13");
+        Run("wait 9.5");
+        Assert.False(IsOpen(WindowName.Window_CW));
     }
 
     [Fact]

@@ -76,7 +76,7 @@ public class TweenTests : GameTest
     {
         if (Frames == null || Frames[0] == null)
         {
-            Frames = new[] { "title1", "title2", "title3" }.Select(N => AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, N)).ToArray();
+            Frames = new[] { "title1", "title2", "title3" }.Select(Name => AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, Name)).ToArray();
         }
         var Go = new GameObject("Frames", typeof(Image));
         var Anim = Go.AddComponent<PlayFrameBySprites>();
@@ -131,7 +131,7 @@ public class TweenTests : GameTest
         var Go = new GameObject("Hand", typeof(Image));
         Go.SetActive(false);
         var Anim = Go.AddComponent<PlayFrameBySprites>();
-        Anim.m_SpriteList = new[] { "title1", "title2" }.Select(N => AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, N)).ToArray();
+        Anim.m_SpriteList = new[] { "title1", "title2" }.Select(Name => AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, Name)).ToArray();
         Anim.m_PlayOnEnable = true;
         Go.SetActive(true);
         Run("wait 0.15");
