@@ -21,33 +21,33 @@ namespace UnityEngine
             {
                 Document = JsonDocument.Parse(Json);
             }
-            catch (JsonException E)
+            catch (JsonException Error)
             {
-                throw new ArgumentException("JSON parse error: " + E.Message);
+                throw new ArgumentException("JSON parse error: " + Error.Message);
             }
             if (Document.RootElement.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON must represent an object type.");
             return Read(Document.RootElement, Type);
         }
 
-        static object Read(JsonElement E, Type Type)
+        static object Read(JsonElement Node, Type Type)
         {
-            switch (E.ValueKind)
+            switch (Node.ValueKind)
             {
                 case JsonValueKind.Null: return null;
-                case JsonValueKind.String: return Type == typeof(string) ? E.GetString() : Type.IsEnum ? Enum.Parse(Type, E.GetString()) : null;
+                case JsonValueKind.String: return Type == typeof(string) ? Node.GetString() : Type.IsEnum ? Enum.Parse(Type, Node.GetString()) : null;
                 case JsonValueKind.True:
-                case JsonValueKind.False: return Type == typeof(bool) ? (object)E.GetBoolean() : null;
+                case JsonValueKind.False: return Type == typeof(bool) ? (object)Node.GetBoolean() : null;
                 case JsonValueKind.Number:
-                    return Type.IsEnum ? Enum.ToObject(Type, E.GetInt64()) : System.Convert.ChangeType(E.GetDouble(), Type);
+                    return Type.IsEnum ? Enum.ToObject(Type, Node.GetInt64()) : System.Convert.ChangeType(Node.GetDouble(), Type);
                 case JsonValueKind.Array:
                     var Element = Type.IsArray ? Type.GetElementType() : Type.GetGenericArguments()[0];
-                    return Serialization.Collection(Type, E.EnumerateArray().Select(X => Read(X, Element)));
+                    return Serialization.Collection(Type, Node.EnumerateArray().Select(Item => Read(Item, Element)));
             }
             var Result = Type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(Type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(Type);
-            foreach (var F in Serialization.Fields(Type))
+            foreach (var Field in Serialization.Fields(Type))
             {
-                JsonElement V;
-                if (E.TryGetProperty(F.Name, out V)) F.SetValue(Result, Read(V, F.FieldType));
+                JsonElement Value;
+                if (Node.TryGetProperty(Field.Name, out Value)) Field.SetValue(Result, Read(Value, Field.FieldType));
             }
             Serialization.FillDefaults(Result);
             var Receiver = Result as ISerializationCallbackReceiver;
@@ -66,31 +66,31 @@ namespace UnityEngine
             return Encoding.UTF8.GetString(Stream.ToArray());
         }
 
-        static void Write(Utf8JsonWriter W, object Value)
+        static void Write(Utf8JsonWriter Writer, object Value)
         {
-            if (Value == null) { W.WriteNullValue(); return; }
+            if (Value == null) { Writer.WriteNullValue(); return; }
             var Type = Value.GetType();
-            if (Value is string) W.WriteStringValue((string)Value);
-            else if (Value is bool) W.WriteBooleanValue((bool)Value);
-            else if (Type.IsEnum) W.WriteNumberValue(System.Convert.ToInt64(Value));
-            else if (Type.IsPrimitive) W.WriteNumberValue(System.Convert.ToDouble(Value));
+            if (Value is string) Writer.WriteStringValue((string)Value);
+            else if (Value is bool) Writer.WriteBooleanValue((bool)Value);
+            else if (Type.IsEnum) Writer.WriteNumberValue(System.Convert.ToInt64(Value));
+            else if (Type.IsPrimitive) Writer.WriteNumberValue(System.Convert.ToDouble(Value));
             else if (Value is IList)
             {
-                W.WriteStartArray();
-                foreach (var Item in (IList)Value) Write(W, Item);
-                W.WriteEndArray();
+                Writer.WriteStartArray();
+                foreach (var Item in (IList)Value) Write(Writer, Item);
+                Writer.WriteEndArray();
             }
             else
             {
                 var Receiver = Value as ISerializationCallbackReceiver;
                 if (Receiver != null) Receiver.OnBeforeSerialize();
-                W.WriteStartObject();
-                foreach (var F in Serialization.Fields(Type).Where(F => !typeof(Object).IsAssignableFrom(F.FieldType)))
+                Writer.WriteStartObject();
+                foreach (var Field in Serialization.Fields(Type).Where(Field => !typeof(Object).IsAssignableFrom(Field.FieldType)))
                 {
-                    W.WritePropertyName(F.Name);
-                    Write(W, F.GetValue(Value));
+                    Writer.WritePropertyName(Field.Name);
+                    Write(Writer, Field.GetValue(Value));
                 }
-                W.WriteEndObject();
+                Writer.WriteEndObject();
             }
         }
     }

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         internal static void AddRoot(GameObject Go) { if (!m_Roots.Contains(Go)) m_Roots.Add(Go); Go.m_Registered = !Go.m_IsAsset; }
         internal static void RemoveRoot(GameObject Go) { m_Roots.Remove(Go); }
-        internal static List<Transform> RootTransforms() { return m_Roots.Select(Go => Go.transform).ToList(); }
         internal static void MoveRoot(GameObject Go, int Index)
         {
             m_Roots.Remove(Go);
@@ -45,7 +44,7 @@ namespace UnityEngine
         internal static void ChangeHierarchy(GameObject Go, Action Change)
         {
             var Objects = Tree(Go).ToList();
-            var Before = Objects.Select(O => O.activeInHierarchy).ToList();
+            var Before = Objects.Select(Go => Go.activeInHierarchy).ToList();
             Change();
             for (int i = 0; i < Objects.Count; i++)
             {
@@ -101,19 +100,19 @@ namespace UnityEngine
             {
                 Action();
             }
-            catch (Exception E)
+            catch (Exception Error)
             {
-                while (E is TargetInvocationException && E.InnerException != null) E = E.InnerException;
-                Debug.LogException(E);
+                while (Error is TargetInvocationException && Error.InnerException != null) Error = Error.InnerException;
+                Debug.LogException(Error);
             }
         }
 
-        internal static void Destroy(Object O) { if (O != null && !m_ToDestroy.Contains(O)) m_ToDestroy.Add(O); }
+        internal static void Destroy(Object Target) { if (Target != null && !m_ToDestroy.Contains(Target)) m_ToDestroy.Add(Target); }
 
-        internal static void DestroyNow(Object O)
+        internal static void DestroyNow(Object Target)
         {
-            if (O == null) return;
-            var Component = O as Component;
+            if (Target == null) return;
+            var Component = Target as Component;
             if (Component != null && !(Component is Transform))
             {
                 Deactivate(Component);
@@ -121,17 +120,17 @@ namespace UnityEngine
                 Component.gameObject.m_Components.Remove(Component);
                 return;
             }
-            var Go = Component != null ? Component.gameObject : O as GameObject;
-            if (Go == null) { O.m_Destroyed = true; return; }
+            var Go = Component != null ? Component.gameObject : Target as GameObject;
+            if (Go == null) { Target.m_Destroyed = true; return; }
             var Objects = Tree(Go).ToList();
             foreach (var Item in Objects)
-                if (Item.activeInHierarchy) foreach (var C in Item.m_Components) Deactivate(C);
+                if (Item.activeInHierarchy) foreach (var Part in Item.m_Components) Deactivate(Part);
             foreach (var Item in Objects)
-                foreach (var C in Item.m_Components)
+                foreach (var Part in Item.m_Components)
                 {
-                    if (C is Behaviour && ((Behaviour)C).m_Awoken) Invoke(C, "OnDestroy");
-                    if (C is MonoBehaviour) Coroutines.StopAll((MonoBehaviour)C);
-                    C.m_Destroyed = true;
+                    if (Part is Behaviour && ((Behaviour)Part).m_Awoken) Invoke(Part, "OnDestroy");
+                    if (Part is MonoBehaviour) Coroutines.StopAll((MonoBehaviour)Part);
+                    Part.m_Destroyed = true;
                 }
             foreach (var Item in Objects) Item.m_Destroyed = true;
             var Parent = Go.transform.m_Parent;
@@ -141,7 +140,7 @@ namespace UnityEngine
         static List<Behaviour> ActiveBehaviours()
         {
             return AllObjects().Where(Go => Go.activeInHierarchy).SelectMany(Go => Go.m_Components).OfType<Behaviour>()
-                .Where(B => B.enabled && !B.m_Destroyed).ToList();
+                .Where(Behaviour => Behaviour.enabled && !Behaviour.m_Destroyed).ToList();
         }
 
         /// <summary>Queues an action (a command's effect, a release) for the start of the next frame.</summary>
@@ -153,25 +152,25 @@ namespace UnityEngine
             Time.Advance();
             for (int Count = m_Commands.Count; Count > 0; Count--) Call(m_Commands.Dequeue());
             var Behaviours = ActiveBehaviours();
-            foreach (var B in Behaviours)
+            foreach (var Behaviour in Behaviours)
             {
-                if (!B.m_Started && B.isActiveAndEnabled && !B.m_Destroyed)
+                if (!Behaviour.m_Started && Behaviour.isActiveAndEnabled && !Behaviour.m_Destroyed)
                 {
-                    B.m_Started = true;
-                    Invoke(B, "Start");
+                    Behaviour.m_Started = true;
+                    Invoke(Behaviour, "Start");
                 }
             }
-            foreach (var B in Behaviours) if (B.isActiveAndEnabled && !B.m_Destroyed) Invoke(B, "Update");
+            foreach (var Behaviour in Behaviours) if (Behaviour.isActiveAndEnabled && !Behaviour.m_Destroyed) Invoke(Behaviour, "Update");
             Coroutines.StepAll();
             Call(() => DG.Tweening.DOTween.PlayerUpdate(Time.deltaTime, Time.unscaledDeltaTime));
-            foreach (var B in ActiveBehaviours()) Invoke(B, "LateUpdate");
+            foreach (var Behaviour in ActiveBehaviours()) Invoke(Behaviour, "LateUpdate");
             IMGUIPlayer.BeginFrame();
-            foreach (var B in ActiveBehaviours()) Invoke(B, "OnGUI");
+            foreach (var Behaviour in ActiveBehaviours()) Invoke(Behaviour, "OnGUI");
             while (m_ToDestroy.Count > 0)
             {
-                var O = m_ToDestroy[0];
+                var Target = m_ToDestroy[0];
                 m_ToDestroy.RemoveAt(0);
-                DestroyNow(O);
+                DestroyNow(Target);
             }
             Input.EndFrame();
         }
@@ -186,7 +185,7 @@ namespace UnityEngine
         /// <summary>The app goes to the background (true) or comes back (false).</summary>
         public static void ApplicationPause(bool Paused)
         {
-            foreach (var B in ActiveBehaviours()) Invoke(B, "OnApplicationPause", Paused);
+            foreach (var Behaviour in ActiveBehaviours()) Invoke(Behaviour, "OnApplicationPause", Paused);
         }
 
         /// <summary>Destroys the whole scene and resets the clock, the log callback and the tweens.</summary>
@@ -230,7 +229,7 @@ namespace UnityEngine
         {
             var Objects = Under == null ? AllObjects() : Tree(Under).ToList();
             var Hits = Objects.Where(Go => Go.activeInHierarchy).SelectMany(Go => Go.GetComponents<Graphic>())
-                .Where(G => G.enabled && G.raycastTarget && ((RectTransform)G.transform).ScreenRect.Contains(Point)).ToList();
+                .Where(Graphic => Graphic.enabled && Graphic.raycastTarget && ((RectTransform)Graphic.transform).ScreenRect.Contains(Point)).ToList();
             Hits.Reverse();
             return Hits;
         }
@@ -267,8 +266,8 @@ namespace UnityEngine
                 Data.pointerPress = Hit;
                 foreach (var Handler in Handlers<IPointerClickHandler>(Hit, out Target))
                 {
-                    var H = Handler;
-                    Call(() => H.OnPointerClick(Data));
+                    var Receiver = Handler;
+                    Call(() => Receiver.OnPointerClick(Data));
                 }
             });
         }
@@ -286,14 +285,14 @@ namespace UnityEngine
                 var DragHandlers = Handlers<IDragHandler>(Hit, out Target);
                 if (Target == null) return;
                 Data.pointerDrag = Target;
-                foreach (var H in Target.GetComponents<IBeginDragHandler>()) Call(() => H.OnBeginDrag(Data));
+                foreach (var Handler in Target.GetComponents<IBeginDragHandler>()) Call(() => Handler.OnBeginDrag(Data));
                 for (int Step = 1; Step <= 5; Step++)
                 {
                     Data.position = Vector2.Lerp(From, To, Step / 5f);
                     Input.m_MousePosition = Data.position;
-                    foreach (var H in DragHandlers) Call(() => H.OnDrag(Data));
+                    foreach (var Handler in DragHandlers) Call(() => Handler.OnDrag(Data));
                 }
-                foreach (var H in Target.GetComponents<IEndDragHandler>()) Call(() => H.OnEndDrag(Data));
+                foreach (var Handler in Target.GetComponents<IEndDragHandler>()) Call(() => Handler.OnEndDrag(Data));
             });
         }
 
@@ -303,14 +302,14 @@ namespace UnityEngine
             var Lines = new List<string>();
             foreach (var Go in AllObjects().Where(Go => Go.activeInHierarchy))
             {
-                foreach (var G in Go.GetComponents<Graphic>())
+                foreach (var Graphic in Go.GetComponents<Graphic>())
                 {
-                    string What = G.enabled && G.color.a > 0 ? G.Describe() : null;
+                    string What = Graphic.enabled && Graphic.color.a > 0 ? Graphic.Describe() : null;
                     if (What == null) continue;
-                    var R = ((RectTransform)Go.transform).ScreenRect;
-                    if (R.width <= 0 || (R.height <= 0 && !(G is Text))) continue;
-                    if (R.x >= Screen.width || R.y >= Screen.height || R.xMax <= 0 || R.yMax <= 0) continue;
-                    Lines.Add(string.Format("{0} [{1:0},{2:0} {3:0}x{4:0}] {5}", PathOf(Go), R.x, R.y, R.width, R.height, What));
+                    var Rect = ((RectTransform)Go.transform).ScreenRect;
+                    if (Rect.width <= 0 || (Rect.height <= 0 && !(Graphic is Text))) continue;
+                    if (Rect.x >= Screen.width || Rect.y >= Screen.height || Rect.xMax <= 0 || Rect.yMax <= 0) continue;
+                    Lines.Add(string.Format("{0} [{1:0},{2:0} {3:0}x{4:0}] {5}", PathOf(Go), Rect.x, Rect.y, Rect.width, Rect.height, What));
                 }
             }
             foreach (var Overlay in m_Overlays.ToArray()) Lines.AddRange(Overlay());
@@ -327,10 +326,10 @@ namespace UnityEngine
         {
             MethodInfo Found;
             if (m_Cache.TryGetValue((Type, Name), out Found)) return Found;
-            for (var T = Type; T != null && Found == null; T = T.BaseType)
+            for (var Current = Type; Current != null && Found == null; Current = Current.BaseType)
             {
-                Found = T.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(M => M.Name == Name && M.GetParameters().Length <= 1);
+                Found = Current.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(Method => Method.Name == Name && Method.GetParameters().Length <= 1);
             }
             return m_Cache[(Type, Name)] = Found;
         }
@@ -359,7 +358,7 @@ namespace UnityEngine
 
         internal static void StopAll(MonoBehaviour Owner)
         {
-            foreach (var Co in m_Running.Where(C => C.m_Owner == (object)Owner).ToArray()) Stop(Co);
+            foreach (var Co in m_Running.Where(Routine => Routine.m_Owner == (object)Owner).ToArray()) Stop(Co);
         }
 
         static void Step(Coroutine Co)
@@ -373,9 +372,9 @@ namespace UnityEngine
                 {
                     Moved = Top.MoveNext();
                 }
-                catch (Exception E)
+                catch (Exception Error)
                 {
-                    Debug.LogException(E);
+                    Debug.LogException(Error);
                     Stop(Co);
                     return;
                 }

@@ -39,41 +39,41 @@ namespace UnityEngine
             return Go;
         }
 
-        static float[] Floats(JsonElement E, string Key)
+        static float[] Floats(JsonElement Node, string Key)
         {
-            JsonElement V;
-            return E.TryGetProperty(Key, out V) ? V.EnumerateArray().Select(X => X.GetSingle()).ToArray() : null;
+            JsonElement Value;
+            return Node.TryGetProperty(Key, out Value) ? Value.EnumerateArray().Select(Item => Item.GetSingle()).ToArray() : null;
         }
 
-        static GameObject Build(JsonElement E, Transform Parent, List<Action<Func<string, GameObject>>> Fields)
+        static GameObject Build(JsonElement Node, Transform Parent, List<Action<Func<string, GameObject>>> Fields)
         {
-            JsonElement V;
-            var Go = new GameObject(E.GetProperty("name").GetString(), true);
-            var T = (RectTransform)Go.transform;
-            if (Parent != null) { T.m_Parent = Parent; Parent.m_Children.Add(T); }
-            if (E.TryGetProperty("active", out V)) Go.SetActive(V.GetBoolean());
-            var F = Floats(E, "pos");
-            if (F != null) T.m_LocalPosition = new Vector3(F[0], F[1], 0);
-            F = Floats(E, "size");
-            if (F != null) T.m_SizeDelta = new Vector2(F[0], F[1]);
-            F = Floats(E, "scale");
-            if (F != null) T.m_LocalScale = new Vector3(F[0], F[1], F.Length > 2 ? F[2] : 1);
-            if (E.TryGetProperty("rot", out V)) T.m_LocalRotation = Quaternion.Euler(0, 0, V.GetSingle());
-            if (E.TryGetProperty("comps", out V))
+            JsonElement Value;
+            var Go = new GameObject(Node.GetProperty("name").GetString(), true);
+            var Trans = (RectTransform)Go.transform;
+            if (Parent != null) { Trans.m_Parent = Parent; Parent.m_Children.Add(Trans); }
+            if (Node.TryGetProperty("active", out Value)) Go.SetActive(Value.GetBoolean());
+            var Numbers = Floats(Node, "pos");
+            if (Numbers != null) Trans.m_LocalPosition = new Vector3(Numbers[0], Numbers[1], 0);
+            Numbers = Floats(Node, "size");
+            if (Numbers != null) Trans.m_SizeDelta = new Vector2(Numbers[0], Numbers[1]);
+            Numbers = Floats(Node, "scale");
+            if (Numbers != null) Trans.m_LocalScale = new Vector3(Numbers[0], Numbers[1], Numbers.Length > 2 ? Numbers[2] : 1);
+            if (Node.TryGetProperty("rot", out Value)) Trans.m_LocalRotation = Quaternion.Euler(0, 0, Value.GetSingle());
+            if (Node.TryGetProperty("comps", out Value))
             {
-                foreach (var C in V.EnumerateArray())
+                foreach (var Entry in Value.EnumerateArray())
                 {
-                    var Component = Go.AddComponent(TypeNamed(C.GetProperty("type").GetString()));
-                    foreach (var P in C.EnumerateObject().Where(P => P.Name != "type").ToArray())
+                    var Component = Go.AddComponent(TypeNamed(Entry.GetProperty("type").GetString()));
+                    foreach (var Member in Entry.EnumerateObject().Where(Member => Member.Name != "type").ToArray())
                     {
-                        var Prop = P;
+                        var Prop = Member;
                         Fields.Add(Resolve => Set(Component, Prop.Name, Prop.Value, Resolve));
                     }
                 }
             }
-            if (E.TryGetProperty("children", out V))
+            if (Node.TryGetProperty("children", out Value))
             {
-                foreach (var C in V.EnumerateArray()) Build(C, T, Fields);
+                foreach (var Child in Value.EnumerateArray()) Build(Child, Trans, Fields);
             }
             return Go;
         }
@@ -86,8 +86,8 @@ namespace UnityEngine
                 foreach (var Assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
                     Type[] Types;
-                    try { Types = Assembly.GetTypes(); } catch (ReflectionTypeLoadException Ex) { Types = Ex.Types.Where(X => X != null).ToArray(); }
-                    foreach (var Type in Types.Where(X => typeof(Component).IsAssignableFrom(X))) m_Types[Type.Name] = Type;
+                    try { Types = Assembly.GetTypes(); } catch (ReflectionTypeLoadException Error) { Types = Error.Types.Where(Loaded => Loaded != null).ToArray(); }
+                    foreach (var Type in Types.Where(Candidate => typeof(Component).IsAssignableFrom(Candidate))) m_Types[Type.Name] = Type;
                 }
             }
             Type Found;
@@ -119,48 +119,48 @@ namespace UnityEngine
             throw new ArgumentException(Component.GetType().Name + " has no member " + Name);
         }
 
-        static object Convert(JsonElement V, Type Type, Func<string, GameObject> Resolve)
+        static object Convert(JsonElement Value, Type Type, Func<string, GameObject> Resolve)
         {
-            if (V.ValueKind == JsonValueKind.Null) return null;
-            if (Type == typeof(string)) return V.GetString();
-            if (Type == typeof(bool)) return V.GetBoolean();
-            if (Type == typeof(int)) return V.GetInt32();
-            if (Type == typeof(float)) return V.GetSingle();
-            if (Type.IsEnum) return V.ValueKind == JsonValueKind.Number ? Enum.ToObject(Type, V.GetInt32()) : Enum.Parse(Type, V.GetString());
+            if (Value.ValueKind == JsonValueKind.Null) return null;
+            if (Type == typeof(string)) return Value.GetString();
+            if (Type == typeof(bool)) return Value.GetBoolean();
+            if (Type == typeof(int)) return Value.GetInt32();
+            if (Type == typeof(float)) return Value.GetSingle();
+            if (Type.IsEnum) return Value.ValueKind == JsonValueKind.Number ? Enum.ToObject(Type, Value.GetInt32()) : Enum.Parse(Type, Value.GetString());
             if (Type == typeof(Vector2) || Type == typeof(Vector3) || Type == typeof(Color))
             {
-                var F = V.EnumerateArray().Select(X => X.GetSingle()).ToArray();
-                if (Type == typeof(Vector2)) return new Vector2(F[0], F[1]);
-                if (Type == typeof(Vector3)) return new Vector3(F[0], F[1], F.Length > 2 ? F[2] : 0);
-                return new Color(F[0], F[1], F[2], F.Length > 3 ? F[3] : 1);
+                var Numbers = Value.EnumerateArray().Select(Item => Item.GetSingle()).ToArray();
+                if (Type == typeof(Vector2)) return new Vector2(Numbers[0], Numbers[1]);
+                if (Type == typeof(Vector3)) return new Vector3(Numbers[0], Numbers[1], Numbers.Length > 2 ? Numbers[2] : 0);
+                return new Color(Numbers[0], Numbers[1], Numbers[2], Numbers.Length > 3 ? Numbers[3] : 1);
             }
             if (Type.IsArray || (Type.IsGenericType && Type.GetGenericTypeDefinition() == typeof(List<>)))
             {
                 var Element = Type.IsArray ? Type.GetElementType() : Type.GetGenericArguments()[0];
-                return Serialization.Collection(Type, V.EnumerateArray().Select(X => Convert(X, Element, Resolve)));
+                return Serialization.Collection(Type, Value.EnumerateArray().Select(Item => Convert(Item, Element, Resolve)));
             }
-            if (Type == typeof(Sprite)) return Asset<Sprite>("textures", V.GetString());
-            if (Type == typeof(AudioClip)) return Asset<AudioClip>("sounds", V.GetString());
-            if (Type == typeof(TextAsset)) return Asset<TextAsset>("gamedatas", V.GetString());
+            if (Type == typeof(Sprite)) return Asset<Sprite>("textures", Value.GetString());
+            if (Type == typeof(AudioClip)) return Asset<AudioClip>("sounds", Value.GetString());
+            if (Type == typeof(TextAsset)) return Asset<TextAsset>("gamedatas", Value.GetString());
             if (Type == typeof(GameObject))
             {
-                string Path = V.GetString();
+                string Path = Value.GetString();
                 return Path.StartsWith("#") ? Asset<GameObject>("prefabs", Path.Substring(1)) : Resolve(Path);
             }
             if (typeof(Component).IsAssignableFrom(Type))
             {
-                var Go = Resolve(V.GetString());
+                var Go = Resolve(Value.GetString());
                 var Found = Go.GetComponent(Type);
                 if (Found == null) throw new ArgumentException(Go.name + " has no " + Type.Name);
                 return Found;
             }
             var Instance = Activator.CreateInstance(Type, true);
-            foreach (var P in V.EnumerateObject())
+            foreach (var Member in Value.EnumerateObject())
             {
-                if (P.Name == "name" && Instance is Object) { ((Object)Instance).name = P.Value.GetString(); continue; }
-                var Field = Type.GetField(P.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (Field == null) throw new ArgumentException(Type.Name + " has no field " + P.Name);
-                Field.SetValue(Instance, Convert(P.Value, Field.FieldType, Resolve));
+                if (Member.Name == "name" && Instance is Object) { ((Object)Instance).name = Member.Value.GetString(); continue; }
+                var Field = Type.GetField(Member.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (Field == null) throw new ArgumentException(Type.Name + " has no field " + Member.Name);
+                Field.SetValue(Instance, Convert(Member.Value, Field.FieldType, Resolve));
             }
             return Instance;
         }
@@ -196,12 +196,12 @@ namespace UnityEngine
             Map[Source] = Go;
             Map[Source.transform] = Go.transform;
             if (Parent != null) { Go.transform.m_Parent = Parent; Parent.m_Children.Add(Go.transform); }
-            foreach (var C in Source.m_Components.Skip(1))
+            foreach (var Original in Source.m_Components.Skip(1))
             {
-                var Copy = (Component)Activator.CreateInstance(C.GetType(), true);
+                var Copy = (Component)Activator.CreateInstance(Original.GetType(), true);
                 Copy.m_GameObject = Go;
                 Go.m_Components.Add(Copy);
-                Map[C] = Copy;
+                Map[Original] = Copy;
             }
             foreach (var Child in Source.transform.m_Children) Clone(Child.gameObject, Go.transform, Map);
             return Go;
@@ -213,12 +213,12 @@ namespace UnityEngine
     {
         internal static IEnumerable<FieldInfo> Fields(Type Type)
         {
-            for (var T = Type; T != null && T != typeof(object); T = T.BaseType)
+            for (var Current = Type; Current != null && Current != typeof(object); Current = Current.BaseType)
             {
-                foreach (var F in T.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (var Field in Current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (F.IsInitOnly || F.IsNotSerialized || !(F.IsPublic || F.IsDefined(typeof(SerializeField))) || !Serializable(F.FieldType)) continue;
-                    yield return F;
+                    if (Field.IsInitOnly || Field.IsNotSerialized || !(Field.IsPublic || Field.IsDefined(typeof(SerializeField))) || !Serializable(Field.FieldType)) continue;
+                    yield return Field;
                 }
             }
         }
@@ -246,25 +246,25 @@ namespace UnityEngine
         /// <summary>As Unity does: serialized arrays, lists, strings and plain classes are never null.</summary>
         internal static void FillDefaults(object Target)
         {
-            foreach (var F in Fields(Target.GetType()))
+            foreach (var Field in Fields(Target.GetType()))
             {
-                if (F.GetValue(Target) != null || typeof(Object).IsAssignableFrom(F.FieldType)) continue;
-                if (F.FieldType == typeof(string)) F.SetValue(Target, "");
-                else if (F.FieldType.IsArray) F.SetValue(Target, Array.CreateInstance(F.FieldType.GetElementType(), 0));
-                else if (F.FieldType.IsClass && F.FieldType.GetConstructor(Type.EmptyTypes) != null && F.FieldType != Target.GetType()) F.SetValue(Target, Activator.CreateInstance(F.FieldType));
+                if (Field.GetValue(Target) != null || typeof(Object).IsAssignableFrom(Field.FieldType)) continue;
+                if (Field.FieldType == typeof(string)) Field.SetValue(Target, "");
+                else if (Field.FieldType.IsArray) Field.SetValue(Target, Array.CreateInstance(Field.FieldType.GetElementType(), 0));
+                else if (Field.FieldType.IsClass && Field.FieldType.GetConstructor(Type.EmptyTypes) != null && Field.FieldType != Target.GetType()) Field.SetValue(Target, Activator.CreateInstance(Field.FieldType));
             }
         }
 
         internal static void CopyFields(object From, object To, Dictionary<Object, Object> Map)
         {
-            foreach (var F in Fields(From.GetType())) F.SetValue(To, Copy(F.GetValue(From), Map));
+            foreach (var Field in Fields(From.GetType())) Field.SetValue(To, Copy(Field.GetValue(From), Map));
         }
 
         static object Copy(object Value, Dictionary<Object, Object> Map)
         {
             if (Value == null || Value is string || Value.GetType().IsValueType) return Value;
-            var O = Value as Object;
-            if (O != null) { Object Mapped; return Map.TryGetValue(O, out Mapped) ? Mapped : O; }
+            var Reference = Value as Object;
+            if (Reference != null) { Object Mapped; return Map.TryGetValue(Reference, out Mapped) ? Mapped : Reference; }
             if (Value is IList) return Collection(Value.GetType(), ((IList)Value).Cast<object>().Select(Item => Copy(Item, Map)).ToList());
             var Clone = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(Value.GetType());
             CopyFields(Value, Clone, Map);

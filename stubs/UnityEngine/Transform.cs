@@ -13,7 +13,6 @@ namespace UnityEngine
         [SerializeField] internal Vector3 m_LocalScale = Vector3.one;
 
         public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int Index) { return m_Children[Index]; }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
@@ -45,7 +44,7 @@ namespace UnityEngine
             return new Vector3(Div(Local.x, Scale.x), Div(Local.y, Scale.y), Div(Local.z, Scale.z));
         }
 
-        static float Div(float A, float B) { return B == 0 ? 0 : A / B; }
+        static float Div(float Value, float Divisor) { return Divisor == 0 ? 0 : Value / Divisor; }
 
         public void SetParent(Transform Parent) { SetParent(Parent, true); }
 
@@ -68,8 +67,6 @@ namespace UnityEngine
             }
         }
 
-        internal List<Transform> Siblings { get { return m_Parent != null ? m_Parent.m_Children : Player.RootTransforms(); } }
-        public int GetSiblingIndex() { return Siblings.IndexOf(this); }
         public void SetSiblingIndex(int Index)
         {
             if (m_Parent == null) { Player.MoveRoot(gameObject, Index); return; }
@@ -101,7 +98,6 @@ namespace UnityEngine
             set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
         }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Rect rect { get { return new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y); } }
 
         /// <summary>The on-screen rect (axis-aligned, rotation left out).</summary>
         internal Rect ScreenRect
@@ -109,8 +105,8 @@ namespace UnityEngine
             get
             {
                 Vector3 Centre = position, Scale = lossyScale;
-                float W = Mathf.Abs(m_SizeDelta.x * Scale.x), H = Mathf.Abs(m_SizeDelta.y * Scale.y);
-                return new Rect(Centre.x - W / 2, Centre.y - H / 2, W, H);
+                float Width = Mathf.Abs(m_SizeDelta.x * Scale.x), Height = Mathf.Abs(m_SizeDelta.y * Scale.y);
+                return new Rect(Centre.x - Width / 2, Centre.y - Height / 2, Width, Height);
             }
         }
     }
