@@ -51,7 +51,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string Url) { Player.Print("open URL: " + Url); }
-        public static void Quit() { }
 
         internal static void Log(string Message, string StackTrace, LogType Type)
         {
@@ -79,7 +78,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -104,7 +102,6 @@ namespace UnityEngine
         static bool m_Down;
         public static Vector3 mousePosition { get { return m_MousePosition; } }
         public static bool GetMouseButtonDown(int Button) { return Button == 0 && m_Down; }
-        public static bool GetMouseButton(int Button) { return Button == 0 && m_Down; }
         internal static void Press(Vector2 Point) { m_MousePosition = Point; m_Down = true; }
         internal static void EndFrame() { m_Down = false; }
     }
@@ -114,8 +111,7 @@ namespace UnityEngine
         public static void Log(object Message) { Application.Log(Convert.ToString(Message), Environment.StackTrace, LogType.Log); }
         public static void LogWarning(object Message) { Application.Log(Convert.ToString(Message), Environment.StackTrace, LogType.Warning); }
         public static void LogError(object Message) { Application.Log(Convert.ToString(Message), Environment.StackTrace, LogType.Error); }
-        public static void LogFormat(string Format, params object[] Args) { Log(string.Format(Format, Args)); }
-        public static void LogException(Exception E) { Application.Log(E.GetType().Name + ": " + E.Message, E.StackTrace ?? "", LogType.Exception); }
+        public static void LogException(Exception Error) { Application.Log(Error.GetType().Name + ": " + Error.Message, Error.StackTrace ?? "", LogType.Exception); }
     }
 
     /// <summary>The main camera: the UI is in screen space, so its conversions are the identity.</summary>
@@ -124,7 +120,6 @@ namespace UnityEngine
         static Camera m_Main;
         public static Camera main { get { return m_Main != null ? m_Main : (m_Main = Object.FindObjectOfType<Camera>()); } }
         public Vector3 ScreenToWorldPoint(Vector3 Point) { return Point; }
-        public Vector3 WorldToScreenPoint(Vector3 Point) { return Point; }
     }
 
     public class AudioListener : Behaviour { }

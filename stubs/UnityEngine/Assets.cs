@@ -11,8 +11,6 @@ namespace UnityEngine
         internal int m_DoneFrame;
         internal AsyncOperation() { m_DoneFrame = Time.frameCount + 1; }
         public bool isDone { get { return Time.frameCount >= m_DoneFrame; } }
-        public float progress { get { return isDone ? 1 : 0; } }
-        public bool allowSceneActivation = true;
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
@@ -73,10 +71,6 @@ namespace UnityEngine
             return new AssetBundleRequest { m_Load = () => LoadAsset(Name, typeof(T)) };
         }
 
-        public string[] GetAllAssetNames() { return Directory.GetFiles(m_Folder).Select(F => System.IO.Path.GetFileNameWithoutExtension(F)).ToArray(); }
-
-        public void Unload(bool UnloadAllLoadedObjects) { m_Loaded.Remove(m_Folder); }
-
         static Object Read(string File, string Name, Type Type)
         {
             string Ext = System.IO.Path.GetExtension(File).ToLowerInvariant();
@@ -84,19 +78,14 @@ namespace UnityEngine
             if (Ext == ".wav" && Type.IsAssignableFrom(typeof(AudioClip))) return AudioClip.FromWav(File, Name);
             if (Ext != ".json") return null;
             string Text = System.IO.File.ReadAllText(File);
-            if (Type == typeof(AssetBundleManifest)) return new AssetBundleManifest { name = Name, m_Json = Text };
+            if (Type == typeof(AssetBundleManifest)) return new AssetBundleManifest { name = Name };
             if (Type == typeof(TextAsset)) return new TextAsset(Text) { name = Name };
             if (Type.IsAssignableFrom(typeof(GameObject))) return Prefabs.Load(Text);
             return null;
         }
     }
 
-    public class AssetBundleManifest : Object
-    {
-        internal string m_Json;
-        public string[] GetAllAssetBundles() { return JsonUtility.FromJson<Names>(m_Json).bundles; }
-        [Serializable] class Names { public string[] bundles; }
-    }
+    public class AssetBundleManifest : Object { }
 
     public class TextAsset : Object
     {
@@ -135,22 +124,18 @@ namespace UnityEngine
         public float volume = 1;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         public void Play()
         {
             isPlaying = clip != null;
-            if (clip != null) Player.Print(string.Format("audio: {0} volume {1:0.##}{2}", clip.name, mute ? 0 : volume, loop ? " loop" : ""));
+            if (clip != null) Player.Print(string.Format("audio: {0} volume {1:0.##}{2}", clip.name, volume, loop ? " loop" : ""));
         }
 
         public void PlayOneShot(AudioClip Clip, float VolumeScale = 1)
         {
-            if (Clip != null) Player.Print(string.Format("audio: {0} volume {1:0.##}", Clip.name, mute ? 0 : volume * VolumeScale));
+            if (Clip != null) Player.Print(string.Format("audio: {0} volume {1:0.##}", Clip.name, volume * VolumeScale));
         }
-
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
     }
 
     /// <summary>A blank clip of a given length.</summary>
@@ -172,7 +157,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool playAutomatically;
         AnimationState m_State;
         public bool isPlaying { get; private set; }
 

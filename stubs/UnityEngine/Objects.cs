@@ -14,21 +14,19 @@ namespace UnityEngine
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
         public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-        static bool IsNull(Object O) { return ReferenceEquals(O, null) || O.m_Destroyed; }
-        public static bool operator ==(Object A, Object B)
+        static bool IsNull(Object Target) { return ReferenceEquals(Target, null) || Target.m_Destroyed; }
+        public static bool operator ==(Object Left, Object Right)
         {
-            if (IsNull(A) || IsNull(B)) return IsNull(A) && IsNull(B);
-            return ReferenceEquals(A, B);
+            if (IsNull(Left) || IsNull(Right)) return IsNull(Left) && IsNull(Right);
+            return ReferenceEquals(Left, Right);
         }
-        public static bool operator !=(Object A, Object B) { return !(A == B); }
-        public static implicit operator bool(Object O) { return !IsNull(O); }
+        public static bool operator !=(Object Left, Object Right) { return !(Left == Right); }
+        public static implicit operator bool(Object Target) { return !IsNull(Target); }
         public override bool Equals(object Other) { return ReferenceEquals(this, Other) || (Other == null && m_Destroyed); }
         public override int GetHashCode() { return GetInstanceID(); }
         public override string ToString() { return name; }
 
-        public static void Destroy(Object O, float Delay = 0) { Player.Destroy(O); }
-        public static void DestroyImmediate(Object O) { Player.DestroyNow(O); }
-        public static void DontDestroyOnLoad(Object O) { }
+        public static void Destroy(Object Target, float Delay = 0) { Player.Destroy(Target); }
         public static T Instantiate<T>(T Original) where T : Object { return (T)Instantiate((Object)Original); }
         public static Object Instantiate(Object Original) { return Prefabs.Instantiate(Original); }
         public static T FindObjectOfType<T>() where T : Object
@@ -91,13 +89,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(Type Type) { return m_Components.FirstOrDefault(C => Type.IsInstanceOfType(C) && !C.m_Destroyed); }
-        public T[] GetComponents<T>() { return m_Components.Where(C => !C.m_Destroyed).OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>(bool IncludeInactive = false)
-        {
-            return Player.Tree(this).Where(Go => IncludeInactive || Go.activeInHierarchy).SelectMany(Go => Go.GetComponents<T>()).ToArray();
-        }
+        public Component GetComponent(Type Type) { return m_Components.FirstOrDefault(Component => Type.IsInstanceOfType(Component) && !Component.m_Destroyed); }
+        public T[] GetComponents<T>() { return m_Components.Where(Component => !Component.m_Destroyed).OfType<T>().ToArray(); }
 
         public void SendMessage(string MethodName, SendMessageOptions Options = SendMessageOptions.RequireReceiver) { SendMessage(MethodName, null, Options); }
 
@@ -125,8 +118,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type Type) { return m_GameObject.GetComponent(Type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool IncludeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(IncludeInactive); }
         public void SendMessage(string MethodName, SendMessageOptions Options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(MethodName, Options); }
         public void SendMessage(string MethodName, object Value, SendMessageOptions Options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(MethodName, Value, Options); }
     }
@@ -157,8 +148,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator Routine) { return Coroutines.Start(this, Routine); }
         public void StopCoroutine(Coroutine Routine) { Coroutines.Stop(Routine); }
-        public void StopAllCoroutines() { Coroutines.StopAll(this); }
-        public static void print(object Message) { Debug.Log(Message); }
     }
 
     public sealed class Coroutine
@@ -183,13 +172,9 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float Seconds) { m_Seconds = Seconds; }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
-
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute { public RequireComponent(Type Type) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string Header) { } }
 
     public interface ISerializationCallbackReceiver
     {
