@@ -10,13 +10,13 @@ namespace DG.Tweening
 
     public enum RotateMode { Fast, FastBeyond360 }
 
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
+    public enum ScrambleMode { None, All }
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack, InBounce, OutBounce }
+    public enum Ease { Linear, OutQuad, OutBack, OutBounce }
 
     public static class DOTween
     {
-        internal static readonly List<Tween> s_Tweens = new List<Tween>();
+        internal static readonly List<Tween> m_Tweens = new List<Tween>();
 
         public static Sequence Sequence()
         {
@@ -26,42 +26,42 @@ namespace DG.Tweening
         // Kills every tween (the player's reset); returns how many there were.
         public static int KillAll(bool Complete = false)
         {
-            int Count = s_Tweens.Count;
-            foreach (Tween T in s_Tweens.ToArray())
-                T.Kill(Complete);
-            s_Tweens.Clear();
+            int Count = m_Tweens.Count;
+            foreach (Tween Tween in m_Tweens.ToArray())
+                Tween.Kill(Complete);
+            m_Tweens.Clear();
             return Count;
         }
 
         internal static T Add<T>(T Tween) where T : Tween
         {
-            s_Tweens.Add(Tween);
+            m_Tweens.Add(Tween);
             return Tween;
         }
 
         // Called by the player once a frame, after Update and coroutines. Tweens made by callbacks here start next frame.
         internal static void PlayerUpdate(float DeltaTime, float UnscaledDeltaTime)
         {
-            foreach (Tween T in s_Tweens.ToArray())
+            foreach (Tween Tween in m_Tweens.ToArray())
             {
-                if (T.m_Killed || T.m_Parent != null)
+                if (Tween.m_Killed || Tween.m_Parent != null)
                     continue;
-                if (T.HasDeadTarget())
+                if (Tween.HasDeadTarget())
                 {
-                    T.m_Killed = true; // safe mode: the target was destroyed, die quietly
+                    Tween.m_Killed = true; // safe mode: the target was destroyed, die quietly
                     continue;
                 }
                 try
                 {
-                    T.Update(T.m_Unscaled ? UnscaledDeltaTime : DeltaTime);
+                    Tween.Update(Tween.m_Unscaled ? UnscaledDeltaTime : DeltaTime);
                 }
-                catch (Exception E)
+                catch (Exception Error)
                 {
-                    T.m_Killed = true;
-                    UnityEngine.Debug.LogException(E);
+                    Tween.m_Killed = true;
+                    UnityEngine.Debug.LogException(Error);
                 }
             }
-            s_Tweens.RemoveAll(T => T.m_Killed || T.m_Parent != null);
+            m_Tweens.RemoveAll(Tween => Tween.m_Killed || Tween.m_Parent != null);
         }
 
         internal static void Call(TweenCallback Callback)
@@ -70,33 +70,29 @@ namespace DG.Tweening
                 UnityEngine.Player.Call(() => Callback());
         }
 
-        // Eased progress for X in [0, 1]; Back overshoots with 1.70158.
-        internal static float Evaluate(Ease Ease, float X)
+        // Eased value of Progress in [0, 1]; Back overshoots with 1.70158.
+        internal static float Evaluate(Ease Ease, float Progress)
         {
-            const float S = 1.70158f;
+            const float Overshoot = 1.70158f;
             switch (Ease)
             {
-                case Ease.Linear: return X;
-                case Ease.InQuad: return X * X;
-                case Ease.InOutQuad: return X < 0.5f ? 2 * X * X : 1 - 2 * (1 - X) * (1 - X);
-                case Ease.InBack: return X * X * ((S + 1) * X - S);
-                case Ease.OutBack: return 1 + (X - 1) * (X - 1) * ((S + 1) * (X - 1) + S);
-                case Ease.InBounce: return 1 - Bounce(1 - X);
-                case Ease.OutBounce: return Bounce(X);
-                default: return X * (2 - X); // OutQuad, DOTween's default
+                case Ease.Linear: return Progress;
+                case Ease.OutBack: return 1 + (Progress - 1) * (Progress - 1) * ((Overshoot + 1) * (Progress - 1) + Overshoot);
+                case Ease.OutBounce: return Bounce(Progress);
+                default: return Progress * (2 - Progress); // OutQuad, DOTween's default
             }
         }
 
-        static float Bounce(float X)
+        static float Bounce(float Progress)
         {
-            float K = X * 2.75f; // a fall, then bounces of heights 1/4, 1/16, 1/64
-            if (K < 1)
-                return K * K;
-            if (K < 2)
-                return (K - 1.5f) * (K - 1.5f) + 0.75f;
-            if (K < 2.5f)
-                return (K - 2.25f) * (K - 2.25f) + 0.9375f;
-            return (K - 2.625f) * (K - 2.625f) + 0.984375f;
+            float Scaled = Progress * 2.75f; // a fall, then bounces of heights 1/4, 1/16, 1/64
+            if (Scaled < 1)
+                return Scaled * Scaled;
+            if (Scaled < 2)
+                return (Scaled - 1.5f) * (Scaled - 1.5f) + 0.75f;
+            if (Scaled < 2.5f)
+                return (Scaled - 2.25f) * (Scaled - 2.25f) + 0.9375f;
+            return (Scaled - 2.625f) * (Scaled - 2.625f) + 0.984375f;
         }
     }
 }

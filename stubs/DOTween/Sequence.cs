@@ -6,8 +6,15 @@ namespace DG.Tweening
 {
     public sealed class Sequence : Tween
     {
-        // A nested tween or a callback (Tween null) placed at Time; kept sorted by Time, stable.
-        readonly List<(float Time, Tween Tween, TweenCallback Callback)> m_Items = new List<(float, Tween, TweenCallback)>();
+        // A nested tween or a callback (m_Tween null) placed at m_Time; kept sorted by m_Time, stable.
+        sealed class Entry
+        {
+            public float m_Time;
+            public Tween m_Tween;
+            public TweenCallback m_Callback;
+        }
+
+        readonly List<Entry> m_Items = new List<Entry>();
 
         internal Sequence()
         {
@@ -44,13 +51,14 @@ namespace DG.Tweening
 
         void Place(float Time, Tween Tween, TweenCallback Callback)
         {
-            int Index = m_Items.FindIndex(Item => Item.Time > Time);
-            m_Items.Insert(Index < 0 ? m_Items.Count : Index, (Time, Tween, Callback));
+            int Index = m_Items.FindIndex(Item => Item.m_Time > Time);
+            m_Items.Insert(Index < 0 ? m_Items.Count : Index,
+                new Entry { m_Time = Time, m_Tween = Tween, m_Callback = Callback });
         }
 
         internal override bool HasDeadTarget()
         {
-            return m_Items.Exists(Item => Item.Tween != null && Item.Tween.HasDeadTarget());
+            return m_Items.Exists(Item => Item.m_Tween != null && Item.m_Tween.HasDeadTarget());
         }
 
         // Forward: items in time order, callbacks in (From, To] fire, tweens reached take their place.
@@ -58,13 +66,15 @@ namespace DG.Tweening
         internal override void Apply(float From, float To, bool Fire)
         {
             bool Forward = To > From;
-            for (int I = 0; I < m_Items.Count && !m_Killed; I++)
+            for (int i = 0; i < m_Items.Count && !m_Killed; i++)
             {
-                var (Time, Tween, Callback) = m_Items[Forward ? I : m_Items.Count - 1 - I];
+                Entry Item = m_Items[Forward ? i : m_Items.Count - 1 - i];
+                float Time = Item.m_Time;
+                Tween Tween = Item.m_Tween;
                 if (Tween == null)
                 {
                     if (Forward && Fire && From < Time && Time <= To)
-                        DOTween.Call(Callback);
+                        DOTween.Call(Item.m_Callback);
                 }
                 else if (Forward ? Time <= To && Time + Tween.FullDuration > From
                     : Tween.m_Started && Time < From && Time + Tween.FullDuration > To)

@@ -14,9 +14,9 @@ namespace DG.Tweening
         internal Sequence m_Parent;
         internal TweenCallback m_OnComplete, m_OnPlay, m_OnPause, m_OnRewind, m_OnStepComplete;
 
-        internal double FullDuration => m_Loops < 0 ? double.PositiveInfinity : (double)m_Duration * m_Loops;
+        internal double FullDuration { get { return m_Loops < 0 ? double.PositiveInfinity : (double)m_Duration * m_Loops; } }
 
-        bool Locked => m_Killed || m_Parent != null; // killed and nested tweens ignore orders
+        bool Locked { get { return m_Killed || m_Parent != null; } } // killed and nested tweens ignore orders
 
         internal abstract bool HasDeadTarget();
 
@@ -65,9 +65,9 @@ namespace DG.Tweening
         {
             if (!m_Started)
                 Startup();
-            double Full = FullDuration, From = m_Position, D = m_Duration;
+            double Full = FullDuration, From = m_Position, Duration = m_Duration;
             double To = m_Position = Math.Clamp(Position, 0, Full);
-            if (D <= 0)
+            if (Duration <= 0)
             {
                 if (!m_Done)
                     Apply(-1, 0, Fire);
@@ -75,32 +75,32 @@ namespace DG.Tweening
             else if (To != From)
             {
                 int FromLoop = LoopOf(From), ToLoop = LoopOf(To), Step = To > From ? 1 : -1;
-                for (int L = FromLoop; ; L += Step)
+                for (int Loop = FromLoop; ; Loop += Step)
                 {
-                    float A = (float)(L == FromLoop ? From - L * D : (Step > 0 ? 0 : D));
-                    float B = (float)(L == ToLoop ? To - L * D : (Step > 0 ? D : 0));
-                    if (L != FromLoop && m_LoopType == LoopType.Restart)
-                        Apply(m_Duration - A, A, false); // a new loop starts over: jump to its other end
-                    if (m_LoopType == LoopType.Yoyo && (L & 1) == 1)
+                    float LoopFrom = (float)(Loop == FromLoop ? From - Loop * Duration : (Step > 0 ? 0 : Duration));
+                    float LoopTo = (float)(Loop == ToLoop ? To - Loop * Duration : (Step > 0 ? Duration : 0));
+                    if (Loop != FromLoop && m_LoopType == LoopType.Restart)
+                        Apply(m_Duration - LoopFrom, LoopFrom, false); // a new loop starts over: jump to its other end
+                    if (m_LoopType == LoopType.Yoyo && (Loop & 1) == 1)
                     {
-                        A = m_Duration - A;
-                        B = m_Duration - B;
+                        LoopFrom = m_Duration - LoopFrom;
+                        LoopTo = m_Duration - LoopTo;
                     }
-                    if (A != B)
-                        Apply(A == 0 && B > 0 ? -1 : A, B, Fire);
-                    if (L == ToLoop)
+                    if (LoopFrom != LoopTo)
+                        Apply(LoopFrom == 0 && LoopTo > 0 ? -1 : LoopFrom, LoopTo, Fire);
+                    if (Loop == ToLoop)
                         break;
                     if (Fire && Step > 0)
                         DOTween.Call(m_OnStepComplete);
                 }
-                if (m_Loops < 0 && m_Position >= 2 * D)
-                    m_Position -= 2 * D * Math.Floor(m_Position / (2 * D)); // keeps yoyo parity
+                if (m_Loops < 0 && m_Position >= 2 * Duration)
+                    m_Position -= 2 * Duration * Math.Floor(m_Position / (2 * Duration)); // keeps yoyo parity
             }
             bool Reached = To >= Full && !m_Done;
             m_Done = To >= Full;
             if (Reached && Fire)
             {
-                if (D > 0)
+                if (Duration > 0)
                     DOTween.Call(m_OnStepComplete);
                 if (m_Parent != null)
                     DOTween.Call(m_OnComplete);
@@ -226,9 +226,15 @@ namespace DG.Tweening
             m_Startup = Startup;
         }
 
-        internal bool IsOn(UnityEngine.Object Target) => ReferenceEquals(m_Target, Target);
+        internal bool IsOn(UnityEngine.Object Target)
+        {
+            return ReferenceEquals(m_Target, Target);
+        }
 
-        internal override bool HasDeadTarget() => m_Target == null;
+        internal override bool HasDeadTarget()
+        {
+            return m_Target == null;
+        }
 
         internal override void Startup()
         {

@@ -13,33 +13,65 @@ namespace DG.Tweening
 
         // Loops -1: forever.
         public static T SetLoops<T>(this T Tween, int Loops, LoopType LoopType = LoopType.Restart) where T : Tween
-            => With(Tween, X => (X.m_Loops, X.m_LoopType) = (Loops < 0 ? -1 : Math.Max(1, Loops), LoopType));
+        {
+            return With(Tween, Settings =>
+            {
+                Settings.m_Loops = Loops < 0 ? -1 : Math.Max(1, Loops);
+                Settings.m_LoopType = LoopType;
+            });
+        }
 
-        public static T SetEase<T>(this T Tween, Ease Ease) where T : Tween => With(Tween, X => X.m_Ease = Ease);
+        public static T SetEase<T>(this T Tween, Ease Ease) where T : Tween
+        {
+            return With(Tween, Settings => Settings.m_Ease = Ease);
+        }
 
         public static T SetAutoKill<T>(this T Tween, bool AutoKillOnCompletion = true) where T : Tween
-            => With(Tween, X => X.m_AutoKill = AutoKillOnCompletion);
+        {
+            return With(Tween, Settings => Settings.m_AutoKill = AutoKillOnCompletion);
+        }
 
         // True: runs on unscaled time, ignoring Time.timeScale.
         public static T SetUpdate<T>(this T Tween, bool IsIndependentUpdate) where T : Tween
-            => With(Tween, X => X.m_Unscaled = IsIndependentUpdate);
+        {
+            return With(Tween, Settings => Settings.m_Unscaled = IsIndependentUpdate);
+        }
 
-        public static T SetDelay<T>(this T Tween, float Delay) where T : Tween => With(Tween, X => X.m_Delay = Delay);
+        public static T SetDelay<T>(this T Tween, float Delay) where T : Tween
+        {
+            return With(Tween, Settings => Settings.m_Delay = Delay);
+        }
 
         // Each On* replaces the callback; null removes it.
         public static T OnComplete<T>(this T Tween, TweenCallback Action) where T : Tween
-            => With(Tween, X => X.m_OnComplete = Action);
+        {
+            return With(Tween, Settings => Settings.m_OnComplete = Action);
+        }
 
-        public static T OnPlay<T>(this T Tween, TweenCallback Action) where T : Tween => With(Tween, X => X.m_OnPlay = Action);
+        public static T OnPlay<T>(this T Tween, TweenCallback Action) where T : Tween
+        {
+            return With(Tween, Settings => Settings.m_OnPlay = Action);
+        }
 
-        public static T OnPause<T>(this T Tween, TweenCallback Action) where T : Tween => With(Tween, X => X.m_OnPause = Action);
+        public static T OnPause<T>(this T Tween, TweenCallback Action) where T : Tween
+        {
+            return With(Tween, Settings => Settings.m_OnPause = Action);
+        }
 
-        public static T OnRewind<T>(this T Tween, TweenCallback Action) where T : Tween => With(Tween, X => X.m_OnRewind = Action);
+        public static T OnRewind<T>(this T Tween, TweenCallback Action) where T : Tween
+        {
+            return With(Tween, Settings => Settings.m_OnRewind = Action);
+        }
 
         public static T OnStepComplete<T>(this T Tween, TweenCallback Action) where T : Tween
-            => With(Tween, X => X.m_OnStepComplete = Action);
+        {
+            return With(Tween, Settings => Settings.m_OnStepComplete = Action);
+        }
 
         // Fires OnPause if it was playing (a new tween is: it autoplays).
-        public static T Pause<T>(this T Tween) where T : Tween => With(Tween, X => X.Stop());
+        public static T Pause<T>(this T Tween) where T : Tween
+        {
+            return With(Tween, Settings => Settings.Stop());
+        }
     }
 }
