@@ -64,9 +64,9 @@ public class Session
             {
                 Command();
             }
-            catch (ArgumentException E)
+            catch (ArgumentException Error)
             {
-                Player.Print("example: " + E.Message);
+                Player.Print("example: " + Error.Message);
             }
         });
         Player.Frame();

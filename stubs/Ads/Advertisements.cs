@@ -30,7 +30,7 @@ namespace UnityEngine.Advertisements
             Player.Queue(() =>
             {
                 Player.Print("Unity Ads video " + PlacementId + " played to the end");
-                Options?.resultCallback?.Invoke(ShowResult.Finished);
+                if (Options != null && Options.resultCallback != null) Options.resultCallback(ShowResult.Finished);
             });
         }
     }

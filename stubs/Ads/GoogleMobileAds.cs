@@ -36,11 +36,10 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom, Center }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
     public class CustomNativeEventArgs : EventArgs
@@ -49,8 +48,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class BannerView
@@ -80,7 +77,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest Request)
         {
             Show();
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
         }
 
         public void Show()
@@ -155,8 +152,8 @@ namespace GoogleMobileAds.Api
             }
             m_ReadyAt = float.PositiveInfinity;
             Player.Print("ad video " + m_AdUnitId + " played to the end");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
+            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }
 }

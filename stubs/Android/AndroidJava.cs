@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         // The constructor always throws, so the calls below are never reached.
         public AndroidJavaObject(string ClassName, params object[] Args)
@@ -11,17 +11,11 @@ namespace UnityEngine
             throw new Exception("AndroidJavaObject " + ClassName + ": there is no Java VM here (Android only)");
         }
 
-        public T Call<T>(string MethodName, params object[] Args) => throw new InvalidOperationException();
+        public T Call<T>(string MethodName, params object[] Args) { throw new InvalidOperationException(); }
 
-        public T CallStatic<T>(string MethodName, params object[] Args) => throw new InvalidOperationException();
+        public T CallStatic<T>(string MethodName, params object[] Args) { throw new InvalidOperationException(); }
 
-        public void CallStatic(string MethodName, params object[] Args) => throw new InvalidOperationException();
-
-        public T GetStatic<T>(string FieldName) => throw new InvalidOperationException();
-
-        public void Dispose()
-        {
-        }
+        public T GetStatic<T>(string FieldName) { throw new InvalidOperationException(); }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

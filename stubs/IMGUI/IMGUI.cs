@@ -27,12 +27,10 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text;
-        public string tooltip;
 
         public GUIContent(string Text, string Tooltip)
         {
             text = Text;
-            tooltip = Tooltip;
         }
     }
 
@@ -159,16 +157,18 @@ namespace UnityEngine
             return Value.ToString("0.##", CultureInfo.InvariantCulture);
         }
 
-        internal static string ColorName(Color C)
+        internal static string ColorName(Color Value)
         {
-            foreach (var (Name, Known) in new[] { ("white", Color.white), ("red", Color.red), ("yellow", Color.yellow) })
+            string[] Names = { "white", "red", "yellow" };
+            Color[] Known = { Color.white, Color.red, Color.yellow };
+            for (int i = 0; i < Names.Length; i++)
             {
-                if (C.r == Known.r && C.g == Known.g && C.b == Known.b && C.a == Known.a)
+                if (Value.r == Known[i].r && Value.g == Known[i].g && Value.b == Known[i].b && Value.a == Known[i].a)
                 {
-                    return Name;
+                    return Names[i];
                 }
             }
-            return "rgba(" + F(C.r) + "," + F(C.g) + "," + F(C.b) + "," + F(C.a) + ")";
+            return "rgba(" + F(Value.r) + "," + F(Value.g) + "," + F(Value.b) + "," + F(Value.a) + ")";
         }
     }
 }

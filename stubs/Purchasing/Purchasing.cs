@@ -6,33 +6,51 @@ using DG.Tweening;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, UserCancelled, PaymentDeclined, Unknown }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { }
 
-    public record ProductDefinition(string id, ProductType type);
-
-    public record ProductMetadata(string localizedPriceString);
-
-    public record Product(ProductDefinition definition, ProductMetadata metadata);
-
-    public record ProductCollection(Product[] all);
-
-    public class PurchaseEventArgs(Product PurchasedProduct)
+    public class ProductDefinition
     {
-        public Product purchasedProduct { get; } = PurchasedProduct;
+        public string id { get; }
+        public ProductDefinition(string Id, ProductType Type) { id = Id; }
+    }
+
+    public class ProductMetadata
+    {
+        public string localizedPriceString { get; }
+        public ProductMetadata(string LocalizedPriceString) { localizedPriceString = LocalizedPriceString; }
+    }
+
+    public class Product
+    {
+        public ProductDefinition definition { get; }
+        public ProductMetadata metadata { get; }
+        public Product(ProductDefinition Definition, ProductMetadata Metadata) { definition = Definition; metadata = Metadata; }
+    }
+
+    public class ProductCollection
+    {
+        public Product[] all { get; }
+        public ProductCollection(Product[] All) { all = All; }
+    }
+
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct { get; }
+        public PurchaseEventArgs(Product PurchasedProduct) { purchasedProduct = PurchasedProduct; }
     }
 
     public interface IStoreListener
     {
         void OnInitialized(IStoreController Controller, IExtensionProvider Extensions);
         void OnInitializeFailed(InitializationFailureReason Error);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs E);
-        void OnPurchaseFailed(Product I, PurchaseFailureReason P);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs Args);
+        void OnPurchaseFailed(Product Item, PurchaseFailureReason Reason);
     }
 
     public interface IStoreController
@@ -91,16 +109,22 @@ namespace UnityEngine.Purchasing
     }
 
     // The store: every product it was given costs $0.99, no payment ever goes through, nothing is owned.
-    internal class UnpaidStore(IStoreListener Listener, List<ProductDefinition> Definitions)
-        : IStoreController, IExtensionProvider, IAppleExtensions
+    internal class UnpaidStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        public ProductCollection products { get; } =
-            new ProductCollection(Definitions.ConvertAll(D => new Product(D, new ProductMetadata("$0.99"))).ToArray());
+        private readonly IStoreListener m_Listener;
+
+        public ProductCollection products { get; }
+
+        public UnpaidStore(IStoreListener Listener, List<ProductDefinition> Definitions)
+        {
+            m_Listener = Listener;
+            products = new ProductCollection(Definitions.ConvertAll(Definition => new Product(Definition, new ProductMetadata("$0.99"))).ToArray());
+        }
 
         public void InitiatePurchase(string ProductId)
         {
-            Product Item = Array.Find(products.all, P => P.definition.id == ProductId);
-            Later(() => Listener.OnPurchaseFailed(Item ?? new Product(new ProductDefinition(ProductId, ProductType.Consumable), new ProductMetadata("")),
+            Product Item = Array.Find(products.all, Candidate => Candidate.definition.id == ProductId);
+            Later(() => m_Listener.OnPurchaseFailed(Item ?? new Product(new ProductDefinition(ProductId, ProductType.Consumable), new ProductMetadata("")),
                 Item == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined));
         }
 

@@ -8,14 +8,9 @@ namespace UnityEngine.EventSystems
         void OnEnable() { current = this; }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem EventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem EventSystem) : base(EventSystem) { }
+        public PointerEventData(EventSystem EventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public GameObject pointerPress { get; set; }
@@ -24,14 +19,10 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
-        public object module;
-        public Vector2 screenPosition;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData EventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData EventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData EventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData EventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData EventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData EventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData EventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData EventData); }
 }

@@ -22,18 +22,13 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         [SerializeField] Sprite m_Sprite;
         [SerializeField] float m_FillAmount = 1;
         [SerializeField] int m_FillOrigin;
-        [SerializeField] Type m_Type;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Sprite overrideSprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
         public int fillOrigin { get { return m_FillOrigin; } set { m_FillOrigin = value; } }
-        public Type type { get { return m_Type; } set { m_Type = value; } }
 
         public override void SetNativeSize()
         {
@@ -57,10 +52,9 @@ namespace UnityEngine.UI
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
-        public bool supportRichText = true;
 
-        static float Width(string Line) { return Line.Sum(C => C >= 0x2E80 ? 1f : 0.55f); }
-        public float preferredWidth { get { return m_Text.Split('\n').Max(L => Width(L)) * m_FontSize; } }
+        static float Width(string Line) { return Line.Sum(Character => Character >= 0x2E80 ? 1f : 0.55f); }
+        public float preferredWidth { get { return m_Text.Split('\n').Max(Line => Width(Line)) * m_FontSize; } }
         public float preferredHeight { get { return m_Text.Split('\n').Length * m_FontSize * 1.15f; } }
 
         internal override string Describe()
@@ -83,14 +77,13 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] internal PersistentCall[] m_Calls = new PersistentCall[0];
-        public bool interactable = true;
 
         public void OnPointerClick(PointerEventData EventData)
         {
-            if (!interactable || !isActiveAndEnabled) return;
+            if (!isActiveAndEnabled) return;
             foreach (var Call in m_Calls)
             {
-                var Found = Call.m_Target.m_Components.Select(C => new { Target = C, Method = C.GetType().GetMethods().FirstOrDefault(M => M.Name == Call.m_Method) }).FirstOrDefault(X => X.Method != null);
+                var Found = Call.m_Target.m_Components.Select(Candidate => new { Target = Candidate, Method = Candidate.GetType().GetMethods().FirstOrDefault(Info => Info.Name == Call.m_Method) }).FirstOrDefault(Pair => Pair.Method != null);
                 if (Found == null) throw new MissingMethodException(Call.m_Target.name, Call.m_Method);
                 Component Target = Found.Target;
                 var Method = Found.Method;
@@ -134,7 +127,7 @@ namespace UnityEngine.UI
         {
             foreach (var Hit in Player.HitTest(EventData.position, gameObject))
             {
-                Results.Add(new RaycastResult { gameObject = Hit.gameObject, module = this, screenPosition = EventData.position });
+                Results.Add(new RaycastResult());
             }
         }
     }
@@ -146,12 +139,12 @@ namespace UnityEngine.UI
 
         void LateUpdate()
         {
-            float X = -((RectTransform)transform).sizeDelta.x / 2;
+            float Left = -((RectTransform)transform).sizeDelta.x / 2;
             foreach (RectTransform Child in transform)
             {
                 if (!Child.gameObject.activeSelf) continue;
-                Child.anchoredPosition = new Vector2(X + Child.sizeDelta.x / 2, 0);
-                X += Child.sizeDelta.x + spacing;
+                Child.anchoredPosition = new Vector2(Left + Child.sizeDelta.x / 2, 0);
+                Left += Child.sizeDelta.x + spacing;
             }
         }
     }
@@ -166,7 +159,5 @@ namespace UnityEngine
             LocalPoint = Rect.InverseTransformPoint(ScreenPoint);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform Rect, Vector2 ScreenPoint) { return Rect.ScreenRect.Contains(ScreenPoint); }
     }
 }
