@@ -12,9 +12,6 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem EventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
     }
 
     public struct RaycastResult

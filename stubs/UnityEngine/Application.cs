@@ -17,7 +17,6 @@ namespace UnityEngine
         public static int targetFrameRate;
         public static ThreadPriority backgroundLoadingPriority;
         public static bool runInBackground;
-        public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 

@@ -173,8 +173,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void Stop() { isPlaying = false; }
-
         void Update()
         {
             if (!isPlaying) return;

@@ -9,12 +9,9 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float ValueX, float ValueY) { x = ValueX; y = ValueY; }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
         public static Vector2 operator +(Vector2 Left, Vector2 Right) { return new Vector2(Left.x + Right.x, Left.y + Right.y); }
         public static Vector2 operator -(Vector2 Left, Vector2 Right) { return new Vector2(Left.x - Right.x, Left.y - Right.y); }
-        public static Vector2 operator -(Vector2 Value) { return new Vector2(-Value.x, -Value.y); }
         public static Vector2 operator *(Vector2 Value, float Factor) { return new Vector2(Value.x * Factor, Value.y * Factor); }
-        public static Vector2 operator *(float Factor, Vector2 Value) { return new Vector2(Value.x * Factor, Value.y * Factor); }
         public static Vector2 operator /(Vector2 Value, float Divisor) { return new Vector2(Value.x / Divisor, Value.y / Divisor); }
         public static bool operator ==(Vector2 Left, Vector2 Right) { return Left.x == Right.x && Left.y == Right.y; }
         public static bool operator !=(Vector2 Left, Vector2 Right) { return !(Left == Right); }
@@ -36,15 +33,10 @@ namespace UnityEngine
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 operator +(Vector3 Left, Vector3 Right) { return new Vector3(Left.x + Right.x, Left.y + Right.y, Left.z + Right.z); }
         public static Vector3 operator -(Vector3 Left, Vector3 Right) { return new Vector3(Left.x - Right.x, Left.y - Right.y, Left.z - Right.z); }
-        public static Vector3 operator -(Vector3 Value) { return new Vector3(-Value.x, -Value.y, -Value.z); }
         public static Vector3 operator *(Vector3 Value, float Factor) { return new Vector3(Value.x * Factor, Value.y * Factor, Value.z * Factor); }
-        public static Vector3 operator *(float Factor, Vector3 Value) { return Value * Factor; }
-        public static Vector3 operator /(Vector3 Value, float Divisor) { return new Vector3(Value.x / Divisor, Value.y / Divisor, Value.z / Divisor); }
         public static bool operator ==(Vector3 Left, Vector3 Right) { return Left.x == Right.x && Left.y == Right.y && Left.z == Right.z; }
         public static bool operator !=(Vector3 Left, Vector3 Right) { return !(Left == Right); }
         public static Vector3 Scale(Vector3 Left, Vector3 Right) { return new Vector3(Left.x * Right.x, Left.y * Right.y, Left.z * Right.z); }
-        public static Vector3 Lerp(Vector3 From, Vector3 To, float Amount) { return LerpUnclamped(From, To, Mathf.Clamp01(Amount)); }
-        public static Vector3 LerpUnclamped(Vector3 From, Vector3 To, float Amount) { return From + (To - From) * Amount; }
         public override bool Equals(object Other) { return Other is Vector3 && this == (Vector3)Other; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
         public override string ToString() { return string.Format("({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
@@ -112,11 +104,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
-        public static Color Lerp(Color From, Color To, float Amount)
-        {
-            Amount = Mathf.Clamp01(Amount);
-            return new Color(From.r + (To.r - From.r) * Amount, From.g + (To.g - From.g) * Amount, From.b + (To.b - From.b) * Amount, From.a + (To.a - From.a) * Amount);
-        }
         public static bool operator ==(Color Left, Color Right) { return Left.r == Right.r && Left.g == Right.g && Left.b == Right.b && Left.a == Right.a; }
         public static bool operator !=(Color Left, Color Right) { return !(Left == Right); }
         public override bool Equals(object Other) { return Other is Color && this == (Color)Other; }
@@ -142,8 +129,6 @@ namespace UnityEngine
         public static float Clamp(float Value, float Min, float Max) { return Value < Min ? Min : Value > Max ? Max : Value; }
         public static int Clamp(int Value, int Min, int Max) { return Value < Min ? Min : Value > Max ? Max : Value; }
         public static float Clamp01(float Value) { return Clamp(Value, 0, 1); }
-        public static float Lerp(float From, float To, float Amount) { return From + (To - From) * Clamp01(Amount); }
-        public static float LerpUnclamped(float From, float To, float Amount) { return From + (To - From) * Amount; }
         public static float Abs(float Value) { return Math.Abs(Value); }
         public static float Pow(float Value, float Power) { return (float)Math.Pow(Value, Power); }
         public static float Min(float Left, float Right) { return Math.Min(Left, Right); }
@@ -156,7 +141,5 @@ namespace UnityEngine
     {
         static System.Random m_Random = new System.Random(1);
         public static float Range(float Min, float Max) { return Min + (float)m_Random.NextDouble() * (Max - Min); }
-        public static int Range(int Min, int Max) { return Max <= Min ? Min : m_Random.Next(Min, Max); }
-        public static float value { get { return (float)m_Random.NextDouble(); } }
     }
 }

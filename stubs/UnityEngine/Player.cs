@@ -250,7 +250,7 @@ namespace UnityEngine
             Input.Press(Point);
             var Hits = HitTest(Point);
             Hit = Hits.Count > 0 ? Hits[0].gameObject : null;
-            return new PointerEventData(EventSystem.current) { position = Point, pressPosition = Point };
+            return new PointerEventData(EventSystem.current) { position = Point };
         }
 
         /// <summary>A click at a screen point: pressed in this frame; released in the next, when the click goes to the topmost object hit at the press or its nearest ancestor with a handler.</summary>
@@ -263,7 +263,6 @@ namespace UnityEngine
             {
                 GameObject Target;
                 if (Hit == null) return;
-                Data.pointerPress = Hit;
                 foreach (var Handler in Handlers<IPointerClickHandler>(Hit, out Target))
                 {
                     var Receiver = Handler;
@@ -284,7 +283,6 @@ namespace UnityEngine
                 if (Hit == null) return;
                 var DragHandlers = Handlers<IDragHandler>(Hit, out Target);
                 if (Target == null) return;
-                Data.pointerDrag = Target;
                 foreach (var Handler in Target.GetComponents<IBeginDragHandler>()) Call(() => Handler.OnBeginDrag(Data));
                 for (int Step = 1; Step <= 5; Step++)
                 {
