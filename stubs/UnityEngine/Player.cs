@@ -245,24 +245,26 @@ namespace UnityEngine
             return new T[0];
         }
 
-        static PointerEventData Press(Vector2 Point, out GameObject Hit)
+        /// <summary>Presses at a screen point in this frame; in the next, Release gets the topmost object hit at the press, if it still stands.</summary>
+        static void Press(Vector2 Point, Action<GameObject, PointerEventData> Release)
         {
             Input.Press(Point);
             var Hits = HitTest(Point);
-            Hit = Hits.Count > 0 ? Hits[0].gameObject : null;
-            return new PointerEventData(EventSystem.current) { position = Point };
-        }
-
-        /// <summary>A click at a screen point: pressed in this frame; released in the next, when the click goes to the topmost object hit at the press or its nearest ancestor with a handler.</summary>
-        public static void Click(Vector2 Point)
-        {
-            GameObject Hit;
-            var Data = Press(Point, out Hit);
-            if (Hit == null) return;
+            if (Hits.Count == 0) return;
+            var Hit = Hits[0].gameObject;
+            var Data = new PointerEventData(EventSystem.current) { position = Point };
             Queue(() =>
             {
+                if (Hit != null) Release(Hit, Data);
+            });
+        }
+
+        /// <summary>A click at a screen point: pressed in this frame; released in the next, when the click goes to the object hit at the press or its nearest ancestor with a handler.</summary>
+        public static void Click(Vector2 Point)
+        {
+            Press(Point, (Hit, Data) =>
+            {
                 GameObject Target;
-                if (Hit == null) return;
                 foreach (var Handler in Handlers<IPointerClickHandler>(Hit, out Target))
                 {
                     var Receiver = Handler;
@@ -274,13 +276,9 @@ namespace UnityEngine
         /// <summary>Presses at From in this frame; in the next, drags in steps to To and releases there.</summary>
         public static void Drag(Vector2 From, Vector2 To)
         {
-            GameObject Hit;
-            var Data = Press(From, out Hit);
-            if (Hit == null) return;
-            Queue(() =>
+            Press(From, (Hit, Data) =>
             {
                 GameObject Target;
-                if (Hit == null) return;
                 var DragHandlers = Handlers<IDragHandler>(Hit, out Target);
                 if (Target == null) return;
                 foreach (var Handler in Target.GetComponents<IBeginDragHandler>()) Call(() => Handler.OnBeginDrag(Data));
