@@ -55,7 +55,7 @@ public class BootTests : GameTest
         Boot();
         Assert.Equal(Column, GameDataManager.Language);
         var Text = AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gamedatas, "GameData_Language").text;
-        var Row = JsonUtility.FromJson<GameDatas>(Text).Datas.First(Row => Row.Data[0] == "210").Data;
+        var Row = JsonUtility.FromJson<GameDatas>(Text).Datas.First(Entry => Entry.Data[0] == "210").Data;
         Assert.Contains(Show(), Line => Line.Contains("text \"" + Row[Column].Replace("[index]", "1").Replace("\\n", "\\n")));
     }
 
