@@ -78,8 +78,8 @@ public class AssetBundleManager : MonoBehaviour
             case RuntimePlatform.OSXPlayer:
                 return "OSX";
 
-            default:
-                return null;
+            default: // 编辑器及其他平台使用Android的AssetBundle
+                return "Android";
         }
     }
 
@@ -107,7 +107,9 @@ public class AssetBundleManager : MonoBehaviour
     {
         m_LoadingAssetPath = System.IO.Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
         m_LoadingAssetPath = System.IO.Path.Combine(m_LoadingAssetPath, GetPlatformName()) + "/";
-        m_AssetBundleManifest = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName()).mainAsset as AssetBundleManifest;
+        var ManifestBundle = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName());
+        m_AssetBundleManifest = ManifestBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+        ManifestBundle.Unload(false);
     }
 
     /// <summary>

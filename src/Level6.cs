@@ -67,6 +67,7 @@ public class Level6 : LevelBase
     public void L6MoveClound()
     {
         m_HotStep++;
+        ChargeHot();
     }
 
     public void L6Rain()

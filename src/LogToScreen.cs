@@ -49,6 +49,11 @@ public class LogToScreen : MonoBehaviour
         windowRect = new Rect(0, 0, Screen.width, Screen.height / 4);
     }
 
+    private void OnDestroy()
+    {
+        Application.logMessageReceived -= HandleLog;
+    }
+
     void OnGUI()
     {
         // These sizes go into the shared skin each frame, so they apply to every IMGUI control

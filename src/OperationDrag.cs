@@ -80,6 +80,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
     public virtual void OnEndDrag(PointerEventData eventData)
     {
         if (!m_StartDrag) return;
+        m_StartDrag = false;
         if (ChargeSuccess())
         {
             Execute();

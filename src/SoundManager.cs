@@ -63,7 +63,7 @@ public class SoundManager : MonoBehaviour
             AC = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName.ToString());
             m_ACDic.Add(SoundName, AC);
         }
-        m_ASBGM.PlayOneShot(AC, VolumeScale);
+        m_ASEffect.PlayOneShot(AC, VolumeScale);
     }
 
     public void PlayEffect(string SoundName, int VolumeScale = 1)

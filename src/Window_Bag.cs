@@ -93,7 +93,7 @@ public class Window_Bag : WindowBase
 
             if (info.m_ItemType == ItemType.Tip) // 切换到的道具直接获取大图
                 OpenCS(info);
-            else if (info.m_ItemType == ItemType.Split) // 切换到的道具存在拆解逻辑
+            else if (info.m_ItemType == ItemType.Split && info.m_BigSprite != null) // 切换到的道具存在拆解逻辑且有大图
                 OpenCS(info);
             else if (info.m_ItemType == ItemType.Combi) // 道具是存在组合逻辑
             {

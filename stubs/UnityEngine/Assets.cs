@@ -51,7 +51,7 @@ namespace UnityEngine
 
         internal static void UnloadAll() { m_Loaded.Clear(); }
 
-        public Object mainAsset { get { return LoadAsset<AssetBundleManifest>("AssetBundleManifest"); } }
+        public void Unload(bool UnloadAllLoadedObjects) { m_Loaded.Remove(m_Folder); }
 
         public T LoadAsset<T>(string Name) where T : Object { return LoadAsset(Name, typeof(T)) as T; }
 
