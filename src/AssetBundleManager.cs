@@ -28,7 +28,7 @@ public class AssetBundleManager : MonoBehaviour
     /// <summary>
     /// AssetBundle的根目录
     /// </summary>
-    public const string AssetBundlesFodlerName = "AssetBundles";
+    public const string AssetBundlesFolderName = "AssetBundles";
 
     /// <summary>
     /// AssetBundle路径
@@ -53,7 +53,7 @@ public class AssetBundleManager : MonoBehaviour
     /// <summary>
     /// 返回一个bool值，用于判断是否正在加载AssetBundle
     /// </summary>
-    public bool IsLoadAseetBundle { get { return m_AssetBundleRequests.Count > 0; } }
+    public bool IsLoadAssetBundle { get { return m_AssetBundleRequests.Count > 0; } }
 
     /// <summary>
     /// 获取平台名
@@ -105,7 +105,7 @@ public class AssetBundleManager : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        m_LoadingAssetPath = System.IO.Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
+        m_LoadingAssetPath = System.IO.Path.Combine(Application.streamingAssetsPath, AssetBundlesFolderName);
         m_LoadingAssetPath = System.IO.Path.Combine(m_LoadingAssetPath, GetPlatformName()) + "/";
         var ManifestBundle = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName());
         m_AssetBundleManifest = ManifestBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");

@@ -16,11 +16,11 @@ public class BagPopBase : PopBase
     /// </summary>
     protected bool m_IsDelete;
 
-    public override void Init(params object[] paramter)
+    public override void Init(params object[] parameters)
     {
-        base.Init(paramter);
-        if (paramter.Length > 0)
-            m_BagItemName = (string)paramter[0];
+        base.Init(parameters);
+        if (parameters.Length > 0)
+            m_BagItemName = (string)parameters[0];
     }
 
     public override void Close()

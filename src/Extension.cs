@@ -1,7 +1,7 @@
 /*
  * Extension methods for UI Text and Image. SetText fills a label from the language manager by ID.
- * Show and Hide fade alpha to 1 or 0 over one second with DOTween and return the tween. Visiable
- * and InVisiable set alpha at once, and PasswordRight types a check mark. Every method first
+ * Show and Hide fade alpha to 1 or 0 over one second with DOTween and return the tween. Visible
+ * and Invisible set alpha at once, and PasswordRight types a check mark. Every method first
  * completes running tweens on its target, so an older fade cannot later overwrite the new value.
  */
 using UnityEngine;
@@ -49,7 +49,7 @@ public static class Extension
         return Image.DOFade(0, 1);
     }
 
-    public static void InVisiable(this Image Image)
+    public static void Invisible(this Image Image)
     {
         Image.DOComplete();
         // Color is a struct, so it is copied, changed and assigned back. Only alpha changes; the
@@ -59,7 +59,7 @@ public static class Extension
         Image.color = color;
     }
 
-    public static void InVisiable(this Image Image, bool RaycastTarget)
+    public static void Invisible(this Image Image, bool RaycastTarget)
     {
         Image.DOComplete();
         Color color = Image.color;
@@ -68,7 +68,7 @@ public static class Extension
         Image.raycastTarget = RaycastTarget;
     }
 
-    public static void Visiable(this Image Image)
+    public static void Visible(this Image Image)
     {
         Image.DOComplete();
         Color color = Image.color;
@@ -76,7 +76,7 @@ public static class Extension
         Image.color = color;
     }
 
-    public static void Visiable(this Image Image, bool RaycastTarget)
+    public static void Visible(this Image Image, bool RaycastTarget)
     {
         Image.DOComplete();
         Color color = Image.color;
@@ -111,7 +111,7 @@ public static class Extension
         return Text.DOFade(0, 1);
     }
 
-    public static void InVisiable(this Text Text)
+    public static void Invisible(this Text Text)
     {
         Text.DOComplete();
         Color color = Text.color;
@@ -119,7 +119,7 @@ public static class Extension
         Text.color = color;
     }
 
-    public static void Visiable(this Text Text)
+    public static void Visible(this Text Text)
     {
         Text.DOComplete();
         Color color = Text.color;

@@ -84,7 +84,7 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator WaitForLoadAllAssetBundles()
     {
-        while (AssetBundleManager.Instance.IsLoadAseetBundle)
+        while (AssetBundleManager.Instance.IsLoadAssetBundle)
         {
             yield return 0;
         }

@@ -49,7 +49,7 @@ public class IAPManager : IStoreListener
         m_controller.InitiatePurchase(ProductId);
     }
 
-    public string GetProdectPrice(string ProductId)
+    public string GetProductPrice(string ProductId)
     {
         if (!m_Inited)
         {

@@ -102,12 +102,12 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
 
         for (int i = 0; i < m_InVisiable.Length; i++)
         {
-            m_InVisiable[i].InVisiable();
+            m_InVisiable[i].Invisible();
         }
 
         for (int i = 0; i < m_Visiable.Length; i++)
         {
-            m_Visiable[i].Visiable();
+            m_Visiable[i].Visible();
         }
 
         for (int i = 0; i < m_Raycast.Length; i++)

@@ -18,12 +18,12 @@ public class OperationGetSet : OperationClick
 
         for (int i = 0; i < m_InVisiable.Length; i++)
         {
-            m_InVisiable[i].InVisiable();
+            m_InVisiable[i].Invisible();
         }
 
         for (int i = 0; i < m_Visiable.Length; i++)
         {
-            m_Visiable[i].Visiable();
+            m_Visiable[i].Visible();
         }
 
         for (int i = 0; i < m_Raycast.Length; i++)

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PopBase : MonoBehaviour
 {
-    public virtual void Init(params object[] paramters) { }
+    public virtual void Init(params object[] parameters) { }
 
     public virtual void Btn_Open() { LevelManager.Instance.OpenPop(this); }
 

@@ -100,7 +100,7 @@ public class Window_Bag : WindowBase
                 if (info.m_BigSprite != null) // 如果存在大图
                 {
                     // 如果首选没有道具或者两次选择的道具无法组合
-                    if (m_LastItemSelect == null || !ContaionCombiInfo(m_LastItemSelect.m_Info, info))
+                    if (m_LastItemSelect == null || !ContainCombiInfo(m_LastItemSelect.m_Info, info))
                     {
                         OpenCS(info); // 则只展示大图
                         m_LastItemSelect = Item; // 记录道具
@@ -281,7 +281,7 @@ public class Window_Bag : WindowBase
         m_CSIcon.enabled = m_CSBg.enabled = false;
     }
 
-    bool ContaionCombiInfo(ItemInfo last, ItemInfo now)
+    bool ContainCombiInfo(ItemInfo last, ItemInfo now)
     {
         // 上次使用的道具和本次使用的道具名字检查
         for (int i = 0; i < m_CombiInfos.Length; i++)

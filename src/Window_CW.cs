@@ -138,7 +138,7 @@ public class Window_CW : WindowBase
     public void ShowPurchase()
     {
         m_CWTitleText.SetText(LanguageID.PurchaseTitle);
-        m_CWContent.text = LanguageManager.Instance.GetString(LanguageID.PurchaseContent).Replace("[price]", IAPManager.Instance.GetProdectPrice(ProductName.get_all_answer.ToString()));
+        m_CWContent.text = LanguageManager.Instance.GetString(LanguageID.PurchaseContent).Replace("[price]", IAPManager.Instance.GetProductPrice(ProductName.get_all_answer.ToString()));
         OpenCWYesNo();
         m_YesCallback = () =>
         {

@@ -49,11 +49,11 @@ public class TweenTests : GameTest
         var Image = new GameObject("Fading", typeof(Image)).GetComponent<Image>();
         Image.Hide();
         Run("wait 0.5");
-        Image.Visiable();
+        Image.Visible();
         Run("wait 1");
         Assert.Equal(1, Image.color.a);
         Image.Show();
-        Image.InVisiable(false);
+        Image.Invisible(false);
         Run("wait 1");
         Assert.Equal(0, Image.color.a);
         Assert.False(Image.raycastTarget);
