@@ -70,13 +70,13 @@ public class AdManager : MonoBehaviour
                         break;
                     case MobInfo.BannerDownLoaded:
                         m_LoadedDown = true;
-                        var window = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
-                        if (window != null)
-                            window.UpBar();
-                        var window2 = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
-                        if (window2 != null && window2.gameObject.activeInHierarchy) return;
-                        var window3 = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
-                        if (window3 != null && window3.gameObject.activeInHierarchy) return;
+                        var bagWindow = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+                        if (bagWindow != null)
+                            bagWindow.UpBar();
+                        var pauseWindow = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
+                        if (pauseWindow != null && pauseWindow.gameObject.activeInHierarchy) return;
+                        var resultWindow = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
+                        if (resultWindow != null && resultWindow.gameObject.activeInHierarchy) return;
                         m_BannerDown.Show();
                         break;
                     case MobInfo.BannerDownLoadFailed:

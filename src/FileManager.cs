@@ -40,9 +40,9 @@ public class FileManager
         {
             using (FileStream fs = File.Open(FullPath, FileMode.Open, FileAccess.Read))
             {
-                using (StreamReader sw = new StreamReader(fs, Encoding.UTF8))
+                using (StreamReader sr = new StreamReader(fs, Encoding.UTF8))
                 {
-                    FileText = sw.ReadToEnd();
+                    FileText = sr.ReadToEnd();
                 }
             }
         }

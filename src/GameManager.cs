@@ -68,13 +68,13 @@ public class GameManager : MonoBehaviour
     {
         if (value && AdManager.Instance.m_LoadedMed && !IAPManager.Instance.m_IsPurchasing)
         {
-            var Window = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
-            if (Window != null && Window.gameObject.activeInHierarchy)
+            var ResultWindow = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
+            if (ResultWindow != null && ResultWindow.gameObject.activeInHierarchy)
             {
                 return;
             }
-            var Window2 = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
-            if (Window2 != null && Window2.gameObject.activeInHierarchy)
+            var PauseWindow = WindowManager.Instance.GetWindow<Window_Pause>(WindowName.Window_Pause);
+            if (PauseWindow != null && PauseWindow.gameObject.activeInHierarchy)
             {
                 return;
             }

@@ -116,7 +116,7 @@ public class IAPManager : IStoreListener
         return PurchaseProcessingResult.Complete;
     }
 
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         CoroutineManager.Instance.RemoveCoroutine("PurchaseTimer");
         CoroutineManager.Instance.AddCoroutine("DelayShowPause", DelayShowPause());

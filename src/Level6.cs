@@ -47,7 +47,7 @@ public class Level6 : LevelBase
     public void L6Hot()
     {
         m_HotStep++;
-        ChargeHot();
+        ChangeHot();
         m_AirHot = m_AirConSign[0].enabled = true;
         LevelManager.Instance.CloseAllPop();
     }
@@ -55,19 +55,19 @@ public class Level6 : LevelBase
     public void MoveWindowPositive()
     {
         m_HotStep--;
-        ChargeHot();
+        ChangeHot();
     }
 
     public void MoveWindowReverse()
     {
         m_HotStep++;
-        ChargeHot();
+        ChangeHot();
     }
 
     public void L6MoveClound()
     {
         m_HotStep++;
-        ChargeHot();
+        ChangeHot();
     }
 
     public void L6Rain()
@@ -104,7 +104,7 @@ public class Level6 : LevelBase
     /// <summary>
     /// 改变人物状态
     /// </summary>
-    private void ChargeHot()
+    private void ChangeHot()
     {
         if (m_DropJackets)
             return;

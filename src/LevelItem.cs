@@ -12,7 +12,7 @@ public class LevelItem : MonoBehaviour {
 
     Window_Start m_WindowStart;
 
-    public void Init(Window_Start m_WindowStart, LevelName LevelName)
+    public void Init(Window_Start WindowStart, LevelName LevelName)
     {
 
     }

@@ -81,7 +81,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
     {
         if (!m_StartDrag) return;
         m_StartDrag = false;
-        if (ChargeSuccess())
+        if (CheckSuccess())
         {
             Execute();
         }
@@ -121,7 +121,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
         }
     }
 
-    bool ChargeSuccess()
+    bool CheckSuccess()
 	{
 		// i is declared outside the loop so that after break it holds the first matching target,
 		// or equals the count when none matched.

@@ -34,12 +34,12 @@ public class Window_Common : WindowBase
     {
         // 运用射线检测，检查屏幕上的界面元素，如果点中则不显示，其他情况则在点击位置播放点击效果
 
-        PointerEventData EventSystem = new PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        PointerEventData EventData = new PointerEventData(EventSystem.current);
 
-        EventSystem.position = Input.mousePosition;
+        EventData.position = Input.mousePosition;
 
         var Results = new System.Collections.Generic.List<RaycastResult>();
-        UIRoot.Instance.m_UIRaycaster.Raycast(EventSystem, Results);
+        UIRoot.Instance.m_UIRaycaster.Raycast(EventData, Results);
         
         if (Results.Count > 0)
             return;
