@@ -23,8 +23,7 @@ public class CoroutineManager : MonoBehaviour
     {
         RemoveCoroutine(Key);
 
-        var TempCoroutine = StartCoroutine(Coroutine);
-        m_Coroutines.Add(Key, TempCoroutine);
+        m_Coroutines.Add(Key, StartCoroutine(Coroutine));
     }
 
     public void RemoveCoroutine(string Key)

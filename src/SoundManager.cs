@@ -68,8 +68,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayEffect(string SoundName, int VolumeScale = 1)
     {
-        global::SoundName e = (global::SoundName)System.Enum.Parse(typeof(global::SoundName), SoundName);
-        PlayEffect(e, VolumeScale);
+        PlayEffect((global::SoundName)System.Enum.Parse(typeof(global::SoundName), SoundName), VolumeScale);
     }
 
     public void SetSoundVolume(float Value)

@@ -43,23 +43,23 @@ public class UIRoot : MonoBehaviour
         if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
         {
             float CanvasRatio = Scaler.referenceResolution.x / Scaler.referenceResolution.y;
-            float ScreenRatio = (float)Screen.width / (float)Screen.height;
+            float ScreenRatio = (float)Screen.width / Screen.height;
 
             if (CanvasRatio > ScreenRatio)
             {
                 Scaler.matchWidthOrHeight = 0;
-                float CanvasS = (float)Screen.height / Scaler.referenceResolution.y;
-                float fScreenS = (float)Screen.width / (Scaler.referenceResolution.x * CanvasS);
-                m_AdScale = (float)Screen.height / Scaler.referenceResolution.y;
+                float CanvasS = Screen.height / Scaler.referenceResolution.y;
+                float fScreenS = Screen.width / (Scaler.referenceResolution.x * CanvasS);
+                m_AdScale = Screen.height / Scaler.referenceResolution.y;
                 m_FullScreenScale = new Vector2(fScreenS, 1);
                 m_FullScreenSize = new Vector2(Scaler.referenceResolution.x * fScreenS, Scaler.referenceResolution.y);
             }
             else
             {
                 Scaler.matchWidthOrHeight = 1;
-                float CanvasS = (float)Screen.height / Scaler.referenceResolution.y;
-                float fScreenS = (float)Screen.width / (Scaler.referenceResolution.x * CanvasS);
-                m_AdScale = (float)Screen.width / Scaler.referenceResolution.x;
+                float CanvasS = Screen.height / Scaler.referenceResolution.y;
+                float fScreenS = Screen.width / (Scaler.referenceResolution.x * CanvasS);
+                m_AdScale = Screen.width / Scaler.referenceResolution.x;
                 m_FullScreenScale = new Vector3(fScreenS, fScreenS, 1);
                 m_FullScreenSize = Scaler.referenceResolution * fScreenS;
             }
@@ -67,23 +67,23 @@ public class UIRoot : MonoBehaviour
         else
         {
             float CanvasRatio = Scaler.referenceResolution.y / Scaler.referenceResolution.x;
-            float ScreenRatio = (float)Screen.height / (float)Screen.width;
+            float ScreenRatio = (float)Screen.height / Screen.width;
 
             if (CanvasRatio > ScreenRatio)
             {
                 Scaler.matchWidthOrHeight = 1;
-                float CanvasS = (float)Screen.height / Scaler.referenceResolution.y;
-                float fScreenS = (float)Screen.width / (Scaler.referenceResolution.x * CanvasS);
-                m_AdScale = (float)Screen.height / Scaler.referenceResolution.y;
+                float CanvasS = Screen.height / Scaler.referenceResolution.y;
+                float fScreenS = Screen.width / (Scaler.referenceResolution.x * CanvasS);
+                m_AdScale = Screen.height / Scaler.referenceResolution.y;
                 m_FullScreenScale = new Vector2(fScreenS, 1);
                 m_FullScreenSize = new Vector2(Scaler.referenceResolution.x * fScreenS, Scaler.referenceResolution.y);
             }
             else
             {
-                float CanvasS = (float)Screen.width / Scaler.referenceResolution.x;
-                float fScreenS = (float)Screen.height / (Scaler.referenceResolution.y * CanvasS);
+                float CanvasS = Screen.width / Scaler.referenceResolution.x;
+                float fScreenS = Screen.height / (Scaler.referenceResolution.y * CanvasS);
                 Scaler.matchWidthOrHeight = 0;
-                m_AdScale = (float)Screen.width / Scaler.referenceResolution.x;
+                m_AdScale = Screen.width / Scaler.referenceResolution.x;
                 m_FullScreenScale = new Vector3(fScreenS, fScreenS, 1);
                 m_FullScreenSize = Scaler.referenceResolution * fScreenS;
             }

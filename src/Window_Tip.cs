@@ -21,8 +21,7 @@ public class Window_Tip : WindowBase
             WindowManager.Instance.CloseWindow(WindowName.Window_Setting);
             Time.timeScale = 0;
         }
-        Sprite sprite = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, "Tip" + (int)LevelManager.Instance.m_LevelNow.m_LevelName);
-        m_TipPic.sprite = sprite;
+        m_TipPic.sprite = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, "Tip" + (int)LevelManager.Instance.m_LevelNow.m_LevelName);
         m_TipPic.SetNativeSize();
         m_ContentTrans.anchoredPosition = Vector2.zero;
     }
