@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class OperationClick : OperationBase, IPointerClickHandler
 {
-    public virtual new void OnPointerClick(PointerEventData eventData)
+    public virtual void OnPointerClick(PointerEventData eventData)
     {
         //如果指定了使用物品时，判断当前使用的物品是否为指定物品
         if (!string.IsNullOrEmpty(m_SelectItemName))

@@ -32,7 +32,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
 	public Vector2[] m_TargetPosMax;
 	public Vector2[] m_TargetPosMin;
 
-    protected Vector2 m_RegionPos;
+    protected Vector2 m_OriginPos;
     protected Vector2 m_Offset;
     protected bool m_StartDrag;
 
@@ -57,7 +57,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
             }
         }
         m_StartDrag = true;
-        m_RegionPos = m_trans.anchoredPosition;
+        m_OriginPos = m_trans.anchoredPosition;
     }
 
     public virtual void OnDrag(PointerEventData eventData)
@@ -90,7 +90,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
             if (m_FailedReverse)
             {
                 // Restores the position saved when the drag began.
-                m_trans.anchoredPosition = m_RegionPos;
+                m_trans.anchoredPosition = m_OriginPos;
                 LevelManager.Instance.m_LevelNow.SendMessage(m_OperationName + "Reverse", SendMessageOptions.DontRequireReceiver);
             }
         }
